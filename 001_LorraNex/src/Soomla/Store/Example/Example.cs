@@ -1,0 +1,11 @@
+using UnityEngine;
+using Soomla;
+
+namespace Soomla.Store.Example
+{
+	public class Example : MonoBehaviour {
+
+		void Start() {
+		}
+	}
+}
