@@ -393,7 +393,7 @@ public class BossHide : Photon.MonoBehaviour
         yield return new WaitForSeconds(_time);
         PhotonNetwork.Destroy(gameObject);
     }
-    public void BombDmg(int idPlayer, int idamage = -101)
+    public void BombDmg(int idPlayer, int idamage = 101)
     {
         if (HidenTime)
         {

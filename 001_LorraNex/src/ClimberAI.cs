@@ -120,7 +120,7 @@ public class ClimberAI : Photon.MonoBehaviour
         TimeHitFLashBangBegin = Time.time;
     }
 
-    public void BombDmg(int idPlayer, int idamage = -101)
+    public void BombDmg(int idPlayer, int idamage = 101)
     {
         if (HidenTime)
         {

@@ -89,7 +89,7 @@ public class ConquestBossMgr : MonoBehaviour
         DataManager.Instance.AssetBunldeCached = www.assetBundle;
         www.Dispose();
 
-        MainMenu.Instance.LoadingScreen.LoadLevel(sceneName);
+        MainMenu.Instance.LoadingScreen.StartLoad(sceneName);
     }
     public void OnJoinedRoom()
     {

@@ -1,13 +1,11 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Gamejam;
 using System;
 using System.Linq;
 using System.Xml;
 using LorraNex;
 using LorraNex.MenuGame;
-using Lanvonex.v2;   
 using DEngine.Common.GameLogic;
 
 public class DataManager : MonoBehaviour {
@@ -586,7 +584,7 @@ public class DataManager : MonoBehaviour {
             Debug.Log(www.error);
             yield return null;
         }
-        MainMenu.Instance.LoadingScreen.LoadLevel(Instance.ListSceneMission[Instance.CurrentMission - 1]);
+        MainMenu.Instance.LoadingScreen.StartLoad(Instance.ListSceneMission[Instance.CurrentMission - 1]);
 
         AssetBunldeCached= www.assetBundle;
         www.Dispose();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
 using UnityEngine;
-using Facebook;
 using System.Security.Cryptography;
 using System;
 

@@ -44,7 +44,7 @@ public class ItemShopDatabase : MonoBehaviour {
 			data.WeaponElemGroup=int.Parse(node.SelectSingleNode("WeaponElementGroup").InnerText);
 			ListShop.Add(data);
 			Debug.Log("PriceType "+data.PriceType);
-			var temp=Helper.Split(data.DateTimeStop,'/');
+			var temp=Helper.GetArrayString(data.DateTimeStop,'/');
 			foreach (var item in temp) {
 				Debug.Log("time "+item);
 			}

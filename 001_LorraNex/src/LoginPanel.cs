@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Facebook.Unity;
 using DG.Tweening;
-using Moments;
-using Photon;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -12,7 +9,6 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 public class LoginPanel : MonoBehaviour
 {

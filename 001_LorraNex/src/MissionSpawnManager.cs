@@ -1,4 +1,3 @@
-using PathologicalGames;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -526,7 +526,7 @@ public class NetControl:PhotonController
                 DataManager.Instance.LoadMissionFinish();
                 Resources.UnloadUnusedAssets();
                 System.GC.Collect();
-                SceneManager.LoadScene("UI-scene");
+                SceneManager.LoadScene("UI-Scene");
             }
         }
 

@@ -137,7 +137,7 @@ public class PVEMap : MonoBehaviour
         }
         DataManager.Instance.AssetBunldeCached = www.assetBundle;
         www.Dispose();
-        MainMenu.Instance.LoadingScreen.LoadLevel(sceneName);
+        MainMenu.Instance.LoadingScreen.StartLoad(sceneName);
 
     }
 

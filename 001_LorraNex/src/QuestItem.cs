@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 using LorraNex;
 public class QuestItem : MonoBehaviour
 {
@@ -33,7 +32,7 @@ public class QuestItem : MonoBehaviour
             RewardText.text = QuantityRewad + " days";
         }
 
-        if (Type == AchievementsScreen.eQuestType.EnemiesKilled)
+        if (Type == AchievementsScreen.eQuestType.eKillZombie)
         {
             if (PlayerPrefs.HasKey(DataManager.Instance.User.Base.NickName + "KillZombie"))
                 CurrentFinish = PlayerPrefs.GetInt(DataManager.Instance.User.Base.NickName + "KillZombie");

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DEngine.Unity;
 using DEngine.Common;
 using DEngine.Common.GameLogic;
-using DEngine.Common.Constant;
-using FunkyCode;
 using System;
 using UnityEngine.UI;
 using DigitalRuby.SoundManagerNamespace;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DEngine.Unity;
 using DEngine.Common;
 using DEngine.Common.GameLogic;
 using UnityEngine.UI;

@@ -45,7 +45,7 @@ namespace MGPatcherClient.Core
             float factor = 1.0f / ((long)ze.Size / buffer.Length);
             using (System.IO.FileStream local_file = System.IO.File.Create(filename))
             {
-                StreamUtils.Copy(s, local_file, buffer, (pgs) => { callback(pgs); }, factor);
+                StreamUtils.Copy(s, local_file, buffer, (sender, pgs) => { callback(pgs.PercentComplete / 100f); }, TimeSpan.FromMilliseconds(100), null, entry_name, ze.Size);
             }
         }
     }

@@ -45,7 +45,7 @@ namespace MGPatcherClient.Core
             int pass = 0;
             foreach (string sub_line in patch_info_data.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
             {
-                if (sub_line.Substring(0, 2) == "//")
+                if (sub_line.StartsWith("//"))
                     continue;
 
                 if (pass == 0)

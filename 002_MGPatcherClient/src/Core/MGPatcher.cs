@@ -20,6 +20,7 @@ namespace MGPatcherClient.Core
         }
         public static void Patch(List<string> patches, string appFolder, Action<string, float> callback)
         {
+            indexPatch = 0;
             Thread result = new Thread(() => PatchProcess(patches, appFolder, (string status, float progress) =>
             {
                 callback(status, progress);

@@ -6,6 +6,7 @@ namespace Soomla.Store.Example
 	public class Example : MonoBehaviour {
 
 		void Start() {
+			new ExampleEventHandler();
 		}
 	}
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Index into GameSettings.playerKeys.
+/// </summary>
+public enum PlayerKeys
+{
+	SwitchWeapon
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// Shooting enemy: turns to the nearest living "Player" within range and shoots him every
+/// fireRate seconds. Hit boxes (a SetupBone on the same object) call ApplyDamage, reckoned as for
+/// zombieAI; at Health 0 it dies and is removed after 3 s.
+/// </summary>
+public class cyborgShoot : MonoBehaviour
+{
+	public float Health = 100;
+	public int shotDamage = 5;
+	public float range = 20f;
+	public float fireRate = 1f;
+	public Animator animator;
+
+	float nextShot;
+
+	void Update()
+	{
+		if (Health <= 0)
+		{
+			return;
+		}
+		Transform target = zombieAI.NearestPlayer(transform.position);
+		if (target && Vector3.Distance(transform.position, target.position) <= range)
+		{
+			transform.LookAt(new Vector3(target.position.x, transform.position.y, target.position.z));
+			if (Time.time >= nextShot)
+			{
+				nextShot = Time.time + fireRate;
+				zombieAI.HitTarget(target, shotDamage);
+			}
+		}
+	}
+
+	public void ApplyDamage(int[] value)
+	{
+		if (Health <= 0)
+		{
+			return;
+		}
+		Health -= zombieAI.WeaponDamage(value);
+		if (Health <= 0)
+		{
+			zombieAI.CountKill(value);
+			gameObject.tag = "Untagged";
+			if (animator)
+			{
+				animator.SetTrigger("death");
+			}
+			Destroy(gameObject, 3);
+		}
+	}
+}

@@ -1,0 +1,1 @@
+Assets/Scenes/Splash.unity

@@ -1,0 +1,42 @@
+// Stand-in for the Unity engine's UI event system (not Unity): pointer handler interfaces and event data; the host delivers the events.
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler { }
+	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+
+	public class UIBehaviour : MonoBehaviour
+	{
+		public virtual bool IsActive() => isActiveAndEnabled;
+	}
+
+	public class EventSystem : UIBehaviour
+	{
+		public static EventSystem current { get; set; }
+		void OnEnable() { current = this; }
+		void OnDisable() { if (ReferenceEquals(current, this)) current = null; }
+	}
+
+	public abstract class AbstractEventData
+	{
+		public bool used { get; private set; }
+		public void Use() { used = true; }
+		public void Reset() { used = false; }
+	}
+
+	public class BaseEventData : AbstractEventData
+	{
+		public BaseEventData(EventSystem eventSystem) { currentEventSystem = eventSystem; }
+		public EventSystem currentEventSystem { get; }
+	}
+
+	public class PointerEventData : BaseEventData
+	{
+		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+		public Vector2 position, delta, pressPosition;
+		public InputButton button;
+		public int pointerId, clickCount;
+	}
+}
