@@ -18,6 +18,7 @@ public static class Program
 		string data = args.Length > 1 && args[0] == "--data" ? args[1] : "data";
 		Directory.CreateDirectory(data);
 		Application.persistentDataPath = System.IO.Path.GetFullPath(data);
+		Scenes.StartServers();
 		Scenes.RegisterAll();
 		Host.LoadScene(Scenes.Launcher);
 

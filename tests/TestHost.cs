@@ -57,6 +57,8 @@ public abstract class HostTest : IDisposable
 	protected HostTest()
 	{
 		Host.Reset();
+		PhotonServer.ResetAll();
+		Scenes.StartServers();
 		Directory.CreateDirectory(Data);
 		Application.persistentDataPath = Data;
 		Scenes.RegisterAll();
