@@ -19,6 +19,7 @@ public static class Program
 		Directory.CreateDirectory(data);
 		Application.persistentDataPath = System.IO.Path.GetFullPath(data);
 		Scenes.StartServers();
+		Scenes.AddSampleData(Scenes.Address);
 		Scenes.RegisterAll();
 		Host.LoadScene(Scenes.Launcher);
 

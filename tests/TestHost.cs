@@ -16,13 +16,13 @@ public sealed class WebServer : IDisposable
 	public readonly string Url;
 	public readonly List<string> Requests = new List<string>();
 
-	public WebServer(string root)
+	public WebServer(string root, int fixedPort = 0)
 	{
 		Root = root;
-		for (int port = 18000 + new System.Random().Next(2000); ; port++)
+		for (int port = fixedPort > 0 ? fixedPort : 18000 + new System.Random().Next(2000); ; port++)
 		{
 			try { listener.Prefixes.Clear(); listener.Prefixes.Add(Url = "http://127.0.0.1:" + port + "/"); listener.Start(); break; }
-			catch (HttpListenerException) { }
+			catch (HttpListenerException) when (fixedPort == 0) { }
 		}
 		new Thread(Serve) { IsBackground = true }.Start();
 	}

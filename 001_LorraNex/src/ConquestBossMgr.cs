@@ -74,7 +74,7 @@ public class ConquestBossMgr : MonoBehaviour
         Debug.Log("load  scene " + sceneName);
         Debug.Log("load");
         PackBundle Pack = DataManager.Instance.listPack.Where(p => p.Name == sceneName).FirstOrDefault();
-        WWW www = WWW.LoadFromCacheOrDownload("http://203.0.113.10/LegendOfGun/" + Pack.Name + ".android.unity3d", Pack.Version);
+        WWW www = WWW.LoadFromCacheOrDownload("http://" + DataManager.Instance.ServerAddress + "/LegendOfGun/" + Pack.Name + ".android.unity3d", Pack.Version);
         while (!www.isDone)
         {
             var m_CurrentValue = www.progress * 100;

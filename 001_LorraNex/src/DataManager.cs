@@ -22,6 +22,7 @@ public class DataManager : MonoBehaviour {
 	#endregion
 
 	public int CurrentMission;
+	public string ServerAddress = "203.0.113.10";
 	public List<string> ListSceneMission;
     private UserGameGun user;
 	private DEngine.Common.GameLogic.UserRoleCL mainWeapon;
@@ -277,7 +278,7 @@ public class DataManager : MonoBehaviour {
     }
     public IEnumerator LoadMission()
     {
-        string strURL = "http://203.0.113.10/LegendOfGun/Mission.xml";
+        string strURL = "http://" + ServerAddress + "/LegendOfGun/Mission.xml";
 
         WWW www = new WWW(strURL);
         yield return www;
@@ -570,7 +571,7 @@ public class DataManager : MonoBehaviour {
 
 
         PackBundle Pack = listPack.Where(p => p.Name == sceneName).FirstOrDefault();
-        WWW www = WWW.LoadFromCacheOrDownload("http://203.0.113.10/LegendOfGun/" + Pack.Name + ".android.unity3d", Pack.Version);
+        WWW www = WWW.LoadFromCacheOrDownload("http://" + ServerAddress + "/LegendOfGun/" + Pack.Name + ".android.unity3d", Pack.Version);
         while (!www.isDone)
         {
             float m_CurrentValue = www.progress * 100;

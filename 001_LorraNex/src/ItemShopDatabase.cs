@@ -14,7 +14,7 @@ public class ItemShopDatabase : MonoBehaviour {
 	}
 	IEnumerator LoadItemShop()
 	{
-		string url = "http://203.0.113.10/LegendOfGun/ShopData.xml";
+		string url = "http://" + DataManager.Instance.ServerAddress + "/LegendOfGun/ShopData.xml";
 
 		WWW www = new WWW(url);
 

@@ -44,7 +44,7 @@ public class LoadingScene : Photon.MonoBehaviour
         var Pack = DataManager.Instance.listPack.Where(p => p.Name == SceneName).FirstOrDefault();
 
         Debug.Log("load ");
-        var www=WWW.LoadFromCacheOrDownload("http://203.0.113.10/LegendOfGun/" + Pack.Name + ".android.unity3d",Pack.Version);
+        var www=WWW.LoadFromCacheOrDownload("http://" + DataManager.Instance.ServerAddress + "/LegendOfGun/" + Pack.Name + ".android.unity3d",Pack.Version);
         while (!www.isDone)
         {
             float m_CurrentValue = www.progress * 100;

@@ -123,7 +123,7 @@ public class LoginPanel : MonoBehaviour
     IEnumerator CheckVersionApk()
     {
         yield return new WaitForSeconds(2);
-        string url = "http://203.0.113.10/LegendOfGun/versionClient.txt";
+        string url = "http://" + DataManager.Instance.ServerAddress + "/LegendOfGun/versionClient.txt";
         WWW www = new WWW(url);
         yield return www;
         var version = www.text.Trim();
@@ -143,7 +143,7 @@ public class LoginPanel : MonoBehaviour
     IEnumerator DownloadSceneBunlde()
     {
 
-        string url = "http://203.0.113.10/LegendOfGun/PackBundle.xml";
+        string url = "http://" + DataManager.Instance.ServerAddress + "/LegendOfGun/PackBundle.xml";
         WWW www = new WWW(url);
         yield return www;
 
@@ -170,7 +170,7 @@ public class LoginPanel : MonoBehaviour
     {
         txtProcess.text = "Update Data...";
         Debug.Log(Pack.Name);
-        WWW www = WWW.LoadFromCacheOrDownload("http://203.0.113.10/LegendOfGun/" + Pack.Name + ".android.unity3d", Pack.Version);
+        WWW www = WWW.LoadFromCacheOrDownload("http://" + DataManager.Instance.ServerAddress + "/LegendOfGun/" + Pack.Name + ".android.unity3d", Pack.Version);
         while (!www.isDone)
         {
             var m_CurrentValue = (www.progress) * 100;
@@ -199,7 +199,7 @@ public class LoginPanel : MonoBehaviour
             txtProcess.transform.parent.gameObject.SetActive(false);
 
             DataManager.Instance.NetworkObj = new NetControl();
-            DataManager.Instance.NetworkObj.Connect("203.0.113.10:2001", "CLWorld");
+            DataManager.Instance.NetworkObj.Connect(DataManager.Instance.ServerAddress + ":2001", "CLWorld");
         }
     }
     public void GotoPlayStore()

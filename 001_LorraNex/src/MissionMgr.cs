@@ -38,7 +38,7 @@ public class MissionMgr : MonoBehaviour {
 			                PhotonNetwork.connectionState != ConnectionState.Connected)
 			{
 				Debug.Log("connect to master");
-				PhotonNetwork.ConnectToMaster("203.0.113.10", 5055, "YOUR_APP_ID", "1");
+				PhotonNetwork.ConnectToMaster(DataManager.Instance.ServerAddress, 5055, "YOUR_APP_ID", "1");
 			}
 
 			yield return null;
@@ -72,8 +72,8 @@ public class MissionMgr : MonoBehaviour {
     public void OnCreatedRoom()
     {
         Debug.Log("OnCreatedRoom in mission");
-        // No mission scene is loaded from here in BossKill or PVE states.
-        if(DataManager.Instance.ScreenState == DataManager.eScreenState.BossKill || DataManager.Instance.ScreenState == DataManager.eScreenState.PVE)
+        // A mission scene is loaded from here only in the Mission state.
+        if(DataManager.Instance.ScreenState != DataManager.eScreenState.Mission)
         {
             return;
         }

@@ -154,7 +154,7 @@ public class RoomListSearch : Photon.MonoBehaviour {
 				&& PhotonNetwork.connectionState != ConnectionState.Disconnecting 
 				&& PhotonNetwork.connectionState != ConnectionState.Connected)
 			{
-				PhotonNetwork.ConnectToMaster("203.0.113.10",5055,"YOUR_PHOTON_APP_ID","1" );
+				PhotonNetwork.ConnectToMaster(DataManager.Instance.ServerAddress,5055,"YOUR_PHOTON_APP_ID","1" );
 			}
 
 			yield return null;
@@ -207,7 +207,7 @@ public class RoomListSearch : Photon.MonoBehaviour {
 				&& PhotonNetwork.connectionState != ConnectionState.Disconnecting 
 				&& PhotonNetwork.connectionState != ConnectionState.Connected)
 			{
-				PhotonNetwork.ConnectToMaster("203.0.113.10",5055,"YOUR_PHOTON_APP_ID","1" );
+				PhotonNetwork.ConnectToMaster(DataManager.Instance.ServerAddress,5055,"YOUR_PHOTON_APP_ID","1" );
 			}
 
 			yield return null;
@@ -264,7 +264,7 @@ public class RoomListSearch : Photon.MonoBehaviour {
 				&& PhotonNetwork.connectionState != ConnectionState.Disconnecting 
 				&& PhotonNetwork.connectionState != ConnectionState.Connected)
 			{
-				PhotonNetwork.ConnectToMaster("203.0.113.10",5055,"YOUR_PHOTON_APP_ID","1" );
+				PhotonNetwork.ConnectToMaster(DataManager.Instance.ServerAddress,5055,"YOUR_PHOTON_APP_ID","1" );
 			}
 
 			yield return null;
@@ -314,7 +314,7 @@ public class RoomListSearch : Photon.MonoBehaviour {
 		Debug.Log ("load ");
 		//Start downloading the file
 
-		WWW www = WWW.LoadFromCacheOrDownload("http://203.0.113.10/LegendOfGun/" + Pack.Name + ".android.unity3d", Pack.Version);
+		WWW www = WWW.LoadFromCacheOrDownload("http://" + DataManager.Instance.ServerAddress + "/LegendOfGun/" + Pack.Name + ".android.unity3d", Pack.Version);
 
 		//Wait for download to complete
 		while (!www.isDone)
@@ -354,7 +354,7 @@ public class RoomListSearch : Photon.MonoBehaviour {
 				&& PhotonNetwork.connectionState != ConnectionState.Disconnecting 
 				&& PhotonNetwork.connectionState != ConnectionState.Connected)
 			{
-				PhotonNetwork.ConnectToMaster("203.0.113.10",5055,"YOUR_PHOTON_APP_ID","1" );
+				PhotonNetwork.ConnectToMaster(DataManager.Instance.ServerAddress,5055,"YOUR_PHOTON_APP_ID","1" );
 			}
 
 			yield return null;

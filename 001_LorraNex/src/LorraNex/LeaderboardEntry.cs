@@ -60,7 +60,7 @@ namespace LorraNex{
 			DataManager.Instance.NetworkObj.SendInviteRoom(PhotonNetwork.room.Name,UserItem.Base.NickName);
 
 			string stMsg = "Invite <color=green>" + UserItem.Base.NickName + "</color>";
-			ResoureManager.Instance.ShowMsgTextFLy(stMsg,	 UIPvP.Instance.transform, -1);
+			ResoureManager.Instance.ShowMsgTextFLy(stMsg,	 UIPvP.Instance ? UIPvP.Instance.transform : MainMenu.Instance.transform.parent, -1);
 		}
 	}
 }

@@ -28,6 +28,7 @@ namespace LorraNex{
 			// The shop's equip and the mission screen read the equipped weapons.
 			DataManager.Instance.GetWeaponEquiped();
 			LoadAvatar(DataManager.Instance.User);
+			DataManager.Instance.ScreenState = DataManager.eScreenState.Lobby;
 		}
 
 		public void Show()
