@@ -180,7 +180,6 @@ public static partial class Scenes
 		screen.mainTransition = screen.gameObject.AddComponent<TransitionalObject>();
 		Button close = Btn(screen.transform, "QuestsClose", "Close", screen.Close);
 		screen.closeButton = close.gameObject.AddComponent<Animator>();
-		Btn(screen.transform, "WatchVideo", "Watch a video", screen.ViewVideoReward_click);
 		screen.ListQuest = QuestList.Select(q =>
 		{
 			QuestItem item = Ui<QuestItem>(screen.transform, "Quest_" + q.type.ToString().TrimStart('e'));
@@ -193,8 +192,10 @@ public static partial class Scenes
 			item.Tittle = Ui<Text>(item.transform, "QuestTitle");
 			item.Desc = Ui<Text>(item.transform, "QuestDesc");
 			item.RewardText = Ui<Text>(item.transform, "QuestReward");
-			item.BtnClick = Btn(item.transform, "QuestGet", "", item.Get_click);
-			item.RequireText = item.BtnClick.transform.GetChild(0).GetComponent<Text>();
+			Button get = Btn(item.transform, "QuestGet", "", item.Get_click);
+			item.RequireText = get.transform.GetChild(0).GetComponent<Text>();
+			// The video row's own button watches a video (QuestItem.Show disables it once done); on the other rows it is Get.
+			item.BtnClick = q.type == AchievementsScreen.eQuestType.eVideoAds ? Btn(item.transform, "QuestWatch", "Watch a video", screen.ViewVideoReward_click) : get;
 			return item;
 		}).ToList();
 		return screen;

@@ -44,7 +44,7 @@ public static class Program
 		string[] w = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0 || w[0].StartsWith("#")) return true;
 		Console.WriteLine("> " + line);
-		GameObject go = w.Length > 1 ? GameObject.Find(w[1]) : null;
+		GameObject go = w.Length > 1 ? Find(w[1]) : null;
 		switch (w[0])
 		{
 			case "quit": return false;
@@ -60,6 +60,8 @@ public static class Program
 				else
 				{
 					string[] m = w[2].Split(new[] { ' ' }, 2);
+					// What a button's inspector wiring can reach: public methods only.
+					if (!go.GetComponents<Component>().Any(c => c.GetType().GetMethods().Any(x => x.Name == m[0]))) { Console.WriteLine("no public method " + m[0] + " on " + w[1]); break; }
 					int n;
 					if (m.Length == 1) go.SendMessage(m[0]);
 					else if (int.TryParse(m[1], out n)) go.SendMessage(m[0], n);
@@ -70,6 +72,14 @@ public static class Program
 			default: Console.WriteLine("unknown command " + w[0]); break;
 		}
 		return true;
+	}
+
+	/// <summary>An active object by name or path; "name#n" is the n-th active object of that name (1 the first).</summary>
+	static GameObject Find(string name)
+	{
+		int at = name.LastIndexOf('#'), n;
+		if (at < 0 || !int.TryParse(name.Substring(at + 1), out n)) return GameObject.Find(name);
+		return Host.AllGameObjects(false).Where(g => g.name == name.Substring(0, at)).Skip(n - 1).FirstOrDefault();
 	}
 
 	/// <summary>Runs frames for that many seconds, in real time, as the player does.</summary>

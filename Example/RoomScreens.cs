@@ -24,7 +24,8 @@ public static partial class Scenes
 		FriendPanel friends = BuildFriendPanel(canvas);
 		BuildRankPvP(canvas);
 		Transform buttons = MainMenu.Instance.mainTransition.transform;
-		Btn(buttons, "PvPButton", "PvP", list.Show);
+		// Show, then refresh: RoomListSearch.Start's refresh is cut when BuildRoomList fades the list out.
+		Btn(buttons, "PvPButton", "PvP", list.Show).onClick.AddListener(list.refresh_click);
 		Btn(buttons, "ProfileButton", "Profile", info.ShowMyPlayerInfo);
 		Btn(buttons, "LeaderboardsButton", "Leaderboards", board.Show);
 		Btn(buttons, "FriendsButton", "Friends", friends.Show);
@@ -40,9 +41,13 @@ public static partial class Scenes
 		Hashtable gf = RoomProps("PvP_Port", "Gunfight");
 		gf["WeaponName"] = "AK47"; gf["Rounds"] = 5; gf["Gold"] = 4000;
 		photon.AddRoom("Port Gunfight", 2, 1, gf);
-		// A rich player to sign in as (rival@mail.com, "secret") for the Gunfight bets.
-		DEngine.Common.GameLogic.UserGameGun rival = DEngine.Server.GameServer.Find(address + ":2001").Register("rival@mail.com", "secret", SampleRival).User;
+		// A rich player to sign in as (rival@mail.com, "secret") for the Gunfight bets, who has finished missions 1-5
+		// (3 stars each), so the boss screen is open to him.
+		DEngine.Server.Account account = DEngine.Server.GameServer.Find(address + ":2001").Register("rival@mail.com", "secret", SampleRival);
+		DEngine.Common.GameLogic.UserGameGun rival = account.User;
 		rival.Base.Gold = 20000; rival.Base.Level = 12; rival.Base.LevelRank = 2; rival.Base.TotalWin = 7; rival.Base.TotalLost = 3;
+		rival.Base.MissionUnlock = 6;
+		account.MissionXml = "<Missions>" + string.Concat(System.Linq.Enumerable.Repeat("<MissionUnlock><Star>3</Star></MissionUnlock>", 5)) + "</Missions>";
 	}
 
 	/// <summary>The properties a room made by the game has (RoomListSearch.JoinCreateRoom).</summary>
@@ -117,8 +122,8 @@ public static partial class Scenes
 		create.mainTransition.transitionalObjects.Add(create.rightWindowTransition);
 		create.TxtNameRoom = Ui<InputField>(t, "CreateRoomName");
 		create.TxtMaxPlayer = RoomText(t, "CreateRoomMaxPlayers");
-		create.BtnBackPlayer = Ui<Button>(t, "CreateRoomBackPlayers");
-		create.BtnNextPlayer = Ui<Button>(t, "CreateRoomNextPlayers");
+		create.BtnBackPlayer = Btn(t, "CreateRoomBackPlayers", "<", create.BackPlayerLimit);
+		create.BtnNextPlayer = Btn(t, "CreateRoomNextPlayers", ">", create.NextPlayerLimit);
 		create.TxtGameMode = RoomText(t, "CreateRoomMode");
 		create.TxtPrivateRoom = RoomText(t, "CreateRoomSpec");
 		create.Map = Ui<Image>(t, "CreateRoomMap");
@@ -229,6 +234,7 @@ public static partial class Scenes
 		e.Avatar = Ui<Image>(row.transform, "RowAvatar");
 		e.InfoBtn = Ui<Button>(row.transform, "Info").gameObject;
 		e.InviteBtn = Ui<Button>(row.transform, "Invite").gameObject;
+		row.AddComponent<BoardRowButtons>();
 		return row;
 	}
 
@@ -240,6 +246,7 @@ public static partial class Scenes
 		board.ContainerLevel = Ui<RectTransform>(board.transform, "TopLevel");
 		board.ContainerPvP = Ui<RectTransform>(board.transform, "TopPvP");
 		board.ContainerBoss = Ui<RectTransform>(board.transform, "TopBoss");
+		Btn(board.transform, "LeaderboardsClose", "Back", board.Close);
 		return board;
 	}
 
@@ -249,6 +256,7 @@ public static partial class Scenes
 		friends.mainTransition = friends.gameObject.AddComponent<TransitionalObject>();
 		friends.EntryPrefab = BoardRow("FriendEntry");
 		friends.Container = Ui<RectTransform>(friends.transform, "FriendList");
+		Btn(friends.transform, "FriendsClose", "Back", friends.Close);
 		return friends;
 	}
 
@@ -262,5 +270,17 @@ public static partial class Scenes
 		e.MainWeaponImg = Ui<Image>(e.transform, "RankPvPWeapon");
 		e.AvatarImg = Ui<Image>(e.transform, "RankPvPAvatar");
 		e.FriendBtn = Btn(e.transform, "RankPvPAddFriend", "Add friend", e.AddFriend_click).gameObject;
+	}
+}
+
+/// <summary>Start's helper on the leaderboard/friend row prefab (not game code): the inspector's wiring of the row's Info and
+/// Invite buttons to its LeaderboardEntry, which Unity copies into every instantiated row.</summary>
+public class BoardRowButtons : MonoBehaviour
+{
+	void Awake()
+	{
+		LeaderboardEntry e = GetComponent<LeaderboardEntry>();
+		e.InfoBtn.GetComponent<Button>().onClick.AddListener(e.ViewInfo);
+		e.InviteBtn.GetComponent<Button>().onClick.AddListener(e.InviteRoom);
 	}
 }

@@ -159,6 +159,11 @@ public class LobbyScreenTests : GameTest
 		Click("Quests ViewVideoReward_click");
 		Host.RunSeconds(0.2f);
 		Assert.Equal("1/3", Quest("VideoAds"));
+		Click("QuestWatch OnPointerClick");
+		Click("QuestWatch OnPointerClick");
+		Host.RunSeconds(0.2f);
+		Click("Canvas/Quests/Quest_VideoAds/QuestGet OnPointerClick");
+		Assert.Equal(("Got", "Gems x1", 26), (Quest("VideoAds"), TextOf("RewardText1"), Server.GetAccount("tester").User.Base.Gems));
 
 		PlayerPrefs.SetString("testerDayLogin", "2000/01/01");
 		SceneManager.LoadScene(Scenes.Lobby);

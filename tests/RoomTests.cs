@@ -144,6 +144,9 @@ public class RoomTests : GameTest
 	public void GunfightGoesThroughTheBetScreenToTheWaitRoom()
 	{
 		ToLobby(7000);
+		// After a look at the mission map: back in the menu, MissionMgr must not take the room for a mission.
+		foreach (string click in new[] { "MissionsButton OnPointerClick", "Stage1 Stage_click", "StageMapClose OnPointerClick" })
+			Program.Run("click " + click);
 		ToRoomList();
 		Program.Run("click RoomListSearch OpenCreateRoom");
 		foreach (string click in new[] { "NextGameMode", "NextGameMode", "NextGunClick", "NextMap" })
@@ -162,7 +165,7 @@ public class RoomTests : GameTest
 		Assert.Equal(new object[] { "PvP_Port", "Gunfight", "AK47", 7, 6000 }, new[] { "MapName", "GameMode", "WeaponName", "Rounds", "Gold" }.Select(Prop));
 		Host.Frame();
 		Assert.Equal("Duel tester", TextOf("WaitRoomName") + " " + TextOf("WaitRoomPlayers"));
-		// Nothing else in the lobby takes the created room as its own (the wait room still hears the master).
+		// Nothing else in the lobby takes the created room as its own (the wait room still hears the master; MissionMgr would pause it).
 		Assert.True(PhotonNetwork.isMessageQueueRunning);
 	}
 
@@ -278,9 +281,9 @@ public class RoomTests : GameTest
 		Assert.Equal("Rival 7", Rows<LeaderboardEntry>("TopPvP")[0].nameLabel.text + " " + Rows<LeaderboardEntry>("TopPvP")[0].multiplierLabel.text);
 		Assert.Equal("Cid Ben Ann", string.Join(" ", Rows<LeaderboardEntry>("TopBoss").Take(3).Select(r => r.nameLabel.text)));
 
-		level[0].ViewInfo();
+		Program.Run("click Info#1 OnPointerClick");
 		Assert.Equal("12", TextOf("InfoLevel"));
-		level[2].InviteRoom();
+		Program.Run("click Invite#3 OnPointerClick");
 		Assert.Contains("Invite <color=green>Ben</color>", Toasts());
 	}
 

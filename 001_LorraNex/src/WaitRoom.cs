@@ -34,6 +34,8 @@ public class WaitRoom : MonoBehaviour
 	{
 		PhotonNetwork.LeaveRoom();
 		gameObject.SetActive(false);
+		// The loading screen left by the match's Start (RoomsManager) waits for every player's "Finish".
+		LoadingScreen.gameObject.SetActive(false);
 		RoomListSearch.Instance.Show();
 		RoomListSearch.Instance.refresh_click();
 	}

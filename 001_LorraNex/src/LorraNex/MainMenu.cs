@@ -33,6 +33,10 @@ namespace LorraNex{
 
 		public void Show()
 		{
+			// Back in the lobby. A screen's Close that runs as its match's room is made (PVEMap, ConquestBossMgr)
+			// keeps that screen's state for the match.
+			if(!PhotonNetwork.inRoom)
+				DataManager.Instance.ScreenState = DataManager.eScreenState.Lobby;
 			mainTransition.TriggerTransition();
 		}
 

@@ -23,6 +23,7 @@ namespace LorraNex{
 		void Start()
 		{
 			Instance = this;
+			gameObject.SetActive(false);
 		}
 
 		public void PurchasedPack(string productId)
