@@ -525,11 +525,7 @@ static class MatchScenes
 		rc.mc.ChatWindow = Child(rcPrefab, "ChatWindow", default, false);
 		Ui<Text>(rc.mc.ChatWindow.transform, "ChatText").text = "Chat";
 		GameObject spotPrefab = Host.NewPrefab("GrenadeSpot");
-		GrenadeSpot spot = spotPrefab.AddComponent<GrenadeSpot>();
-		spot.grenadeID = Scenes.Grenades[0].id;
-		spot.pickupModel = Child(spotPrefab, "GrenadeModel", new Vector3(0, 0.5f, 0));
-		spot.pickupModel.AddComponent<MeshRenderer>();
-		spot.pickupModel.AddComponent<AutoRotate>();
+		spotPrefab.AddComponent<GrenadeSpot>();
 		InitGamePlay init = Root("InitGamePlay").AddComponent<InitGamePlay>();
 		init.roomControllerPrefab = rcPrefab;
 		init.GrenadeSpotPrefab = spotPrefab;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using DEngine.Unity;
 using DEngine.Common;
 using DEngine.Common.GameLogic;
 using UnityEngine.UI;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DEngine.Unity;
 using DEngine.Common;
 using DEngine.Common.GameLogic;
 using UnityEngine.UI;
