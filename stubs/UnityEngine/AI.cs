@@ -8,8 +8,7 @@ namespace UnityEngine.AI
 	public struct NavMeshHit
 	{
 		public Vector3 position, normal;
-		public float distance;
-		public int mask;
+		internal int mask;
 		public bool hit;
 	}
 
@@ -17,12 +16,11 @@ namespace UnityEngine.AI
 	{
 		public Vector3[] corners = new Vector3[0];
 		public NavMeshPathStatus status = NavMeshPathStatus.PathInvalid;
-		public void ClearCorners() { corners = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
 	}
 
 	public static class NavMesh
 	{
-		public const int AllAreas = -1;
+		internal const int AllAreas = -1;
 		// Every point lies on the (single, walkable) area 0.
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
@@ -42,16 +40,11 @@ namespace UnityEngine.AI
 	public class NavMeshAgent : Behaviour
 	{
 		Vector3 dest;
-		public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f, height = 2f;
-		public bool updateRotation = true, updatePosition = true, autoBraking = true, isStopped;
-		public int areaMask = NavMesh.AllAreas;
-		public bool hasPath { get; private set; }
-		public bool pathPending => false;
+		public float speed = 3.5f, angularSpeed = 120f, stoppingDistance;
+		internal bool updateRotation = true, updatePosition = true, isStopped;
+		internal int areaMask = NavMesh.AllAreas;
+		internal bool hasPath { get; private set; }
 		public Vector3 velocity { get; set; }
-		public Vector3 destination { get => dest; set => SetDestination(value); }
-		public Vector3 nextPosition => transform.position;
-		public NavMeshPath path { get { NavMeshPath p = new NavMeshPath(); if (hasPath) NavMesh.CalculatePath(transform.position, dest, areaMask, p); return p; } }
-		public float remainingDistance => hasPath ? Vector3.Distance(transform.position, dest) : 0f;
 		public Vector3 desiredVelocity
 		{
 			get
@@ -64,8 +57,6 @@ namespace UnityEngine.AI
 
 		public bool SetDestination(Vector3 target) { dest = target; hasPath = true; return true; }
 		public bool CalculatePath(Vector3 targetPosition, NavMeshPath path) => NavMesh.CalculatePath(transform.position, targetPosition, areaMask, path);
-		public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
-		public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
 		[Obsolete("Set isStopped to true instead.")] public void Stop() { isStopped = true; velocity = Vector3.zero; }
 		[Obsolete("Set isStopped to false instead.")] public void Resume() { isStopped = false; }
 

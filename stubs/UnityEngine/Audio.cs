@@ -5,8 +5,7 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length = 1f;
-		public AudioClip() { }
+		internal float length = 1f;
 		// Host side (not Unity API): the start makes placeholder clips by name.
 		public AudioClip(string name, float length = 1f) { this.name = name; this.length = length; }
 	}
@@ -14,9 +13,9 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, time;
-		public bool loop, mute, playOnAwake = true;
-		public bool isPlaying { get; private set; }
+		public float pitch = 1f, time;
+		public bool loop, playOnAwake = true;
+		internal bool isPlaying { get; private set; }
 
 		public void Play()
 		{
@@ -25,13 +24,7 @@ namespace UnityEngine
 			isPlaying = true;
 			Console.WriteLine("Audio: " + clip.name + " started");
 		}
-		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
-		{
-			if (oneShot != null) Console.WriteLine("Audio: " + oneShot.name + " started");
-		}
 		public void Stop() { isPlaying = false; time = 0; }
-		public void Pause() { isPlaying = false; }
-		public void UnPause() { if (clip != null) isPlaying = true; }
 
 		void Awake() { if (playOnAwake) Play(); }
 

@@ -13,16 +13,13 @@ namespace UnityEngine.EventSystems
 
 	public class EventSystem : UIBehaviour
 	{
-		public static EventSystem current { get; set; }
+		internal static EventSystem current { get; set; }
 		void OnEnable() { current = this; }
 		void OnDisable() { if (ReferenceEquals(current, this)) current = null; }
 	}
 
 	public abstract class AbstractEventData
 	{
-		public bool used { get; private set; }
-		public void Use() { used = true; }
-		public void Reset() { used = false; }
 	}
 
 	public class BaseEventData : AbstractEventData
@@ -33,10 +30,6 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-		public Vector2 position, delta, pressPosition;
-		public InputButton button;
-		public int pointerId, clickCount;
 	}
 }

@@ -67,7 +67,7 @@ namespace UnityEngine
 			Engine.asyncOps.Clear(); Engine.pendingScenes.Clear(); Engine.scenes.Clear(); Engine.active = default;
 			Engine.time = Engine.dt = Engine.unscaledTime = Engine.fixedTime = 0; Engine.frameCount = 0; Engine.timeScale = 1; Engine.fixedDelta = 0.02f;
 			Resources.prefabs.Clear(); Resources.cache.Clear();
-			Input.queued.Clear(); Input.down.Clear(); Input.held.Clear(); Input.up.Clear(); Input.axes.Clear();
+			Input.queued.Clear(); Input.down.Clear(); Input.axes.Clear();
 			PlayerPrefs.loadedFrom = null;
 		}
 		public static IEnumerable<GameObject> AllGameObjects(bool includeInactive) =>
@@ -320,7 +320,7 @@ namespace UnityEngine
 		{
 			foreach (var g in Roots()) if (!g.keepOnLoad) DestroyNow(g);
 			var s = scenes[index];
-			active = new Scene(s.name, index, path.Contains('/') ? path : s.name);
+			active = new Scene(s.name, path.Contains('/') ? path : s.name);
 			Safe(s.build);
 			foreach (var c in components.ToArray())
 				if (!c.destroyed && c.go.activeInHierarchy) CallMessage(c, "OnLevelWasLoaded", index);

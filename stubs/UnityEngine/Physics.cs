@@ -5,15 +5,12 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
 	public struct RaycastHit
 	{
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider != null ? collider.transform : null;
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 	}
 
 	public class Collider : Component
@@ -31,7 +28,7 @@ namespace UnityEngine
 		}
 		internal virtual Bounds LocalBox => new Bounds(Vector3.zero, Vector3.one);
 		// World-space box around the transformed local shape.
-		public Bounds bounds
+		internal Bounds bounds
 		{
 			get
 			{
@@ -43,7 +40,6 @@ namespace UnityEngine
 				return b;
 			}
 		}
-		public Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
 	}
 
 	public class BoxCollider : Collider
@@ -51,13 +47,6 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 		internal override Bounds LocalBox => new Bounds(center, size);
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		internal override Bounds LocalBox => new Bounds(center, Vector3.one * (2 * radius));
 	}
 
 	public class CapsuleCollider : Collider
@@ -75,50 +64,17 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public float radius = 0.5f, height = 2f;
-		float fall;
-		public bool isGrounded { get; private set; }
-		public Vector3 velocity { get; private set; }
 		internal override Bounds LocalBox => new Bounds(center, new Vector3(2 * radius, Mathf.Max(height, 2 * radius), 2 * radius));
-
-		// Moves the transform; a downward move stops on the first collider below (other than this object's own).
-		public CollisionFlags Move(Vector3 motion)
-		{
-			Vector3 start = transform.position;
-			CollisionFlags flags = CollisionFlags.None;
-			isGrounded = false;
-			if (motion.y < 0)
-			{
-				float foot = start.y - bounds.min.y;
-				if (Physics.Cast(new Ray(start, Vector3.down), foot - motion.y, Physics.DefaultRaycastLayers, c => c.gameObject == gameObject || c.isTrigger, out RaycastHit hit))
-				{
-					motion.y = -Mathf.Max(0, hit.distance - foot);
-					isGrounded = true;
-					flags = CollisionFlags.Below;
-				}
-			}
-			transform.position = start + motion;
-			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
-			return flags;
-		}
-
-		public bool SimpleMove(Vector3 speed)
-		{
-			fall = (isGrounded ? 0 : fall) + Physics.gravity.y * Time.deltaTime;
-			Move(new Vector3(speed.x, fall, speed.z) * Time.deltaTime);
-			return isGrounded;
-		}
 	}
 
 	public class Rigidbody : Component
 	{
 		public float mass = 1f;
-		public Vector3 velocity, angularVelocity;
-		public bool isKinematic;
-		public bool useGravity = true;
+		public Vector3 velocity;
+		internal bool useGravity = true;
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		internal void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
-			if (isKinematic) return;
 			float dt = Time.fixedDeltaTime;
 			switch (mode)
 			{
@@ -141,11 +97,9 @@ namespace UnityEngine
 			AddForce(dir * (explosionForce * falloff), mode);
 		}
 
-		public void MovePosition(Vector3 position) { transform.position = position; }
 
 		void FixedUpdate()
 		{
-			if (isKinematic) return;
 			float dt = Time.fixedDeltaTime;
 			if (useGravity) velocity += Physics.gravity * dt;
 			Vector3 step = velocity * dt;
@@ -167,8 +121,8 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
+		internal const int DefaultRaycastLayers = ~(1 << 2);
+		internal const int AllLayers = -1;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		static IEnumerable<Collider> All(int mask)
@@ -220,13 +174,9 @@ namespace UnityEngine
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 			=> Cast(new Ray(origin, direction), maxDistance, layerMask, null, out hitInfo);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-			=> Cast(new Ray(origin, direction), maxDistance, layerMask, null, out _);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 			=> Cast(ray, maxDistance, layerMask, null, out hitInfo);
 		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
 			=> Cast(new Ray(start, end - start), Vector3.Distance(start, end), layerMask, null, out _);
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
-			=> Cast(new Ray(start, end - start), Vector3.Distance(start, end), layerMask, null, out hitInfo);
 	}
 }

@@ -33,7 +33,7 @@ namespace UnityEngine
 			var text = new StreamReader(new MemoryStream(bytes), Encoding.UTF8, true).ReadToEnd();
 			return new AssetBundle { _name = name, scenes = text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToArray() };
 		}
-		public static AssetBundle LoadFromFile(string path)
+		internal static AssetBundle LoadFromFile(string path)
 		{
 			if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
 			return FromBytes(File.ReadAllBytes(path), Path.GetFileName(path));
@@ -45,7 +45,6 @@ namespace UnityEngine
 			Engine.asyncOps.Add(r);
 			return r;
 		}
-		public static AssetBundle LoadFromMemory(byte[] binary) => FromBytes(binary, "");
 		public string[] GetAllScenePaths() => (string[])scenes.Clone();
 		public void Unload(bool unloadAllLoadedObjects) => destroyed = true;
 	}
@@ -127,31 +126,18 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; }
-		public int buildIndex { get; }
 		public string path { get; }
-		internal Scene(string name, int buildIndex, string path) { this.name = name; this.buildIndex = buildIndex; this.path = path; }
-		public bool isLoaded => name != null;
-		public bool IsValid() => name != null;
+		internal Scene(string name, string path) { this.name = name; this.path = path; }
 	}
 
 	public static class SceneManager
 	{
 		public static Scene GetActiveScene() => Engine.active;
 		public static void LoadScene(string sceneName) { int i = Engine.SceneIndex(sceneName); if (i >= 0) Engine.pendingScenes.Enqueue((i, sceneName)); }
-		public static void LoadScene(int sceneBuildIndex)
-		{
-			if (sceneBuildIndex < 0 || sceneBuildIndex >= Engine.scenes.Count) { Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded."); return; }
-			Engine.pendingScenes.Enqueue((sceneBuildIndex, Engine.scenes[sceneBuildIndex].name));
-		}
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			int i = Engine.SceneIndex(sceneName);
 			return i < 0 ? null : LoadAsync(i, sceneName);
-		}
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-		{
-			if (sceneBuildIndex < 0 || sceneBuildIndex >= Engine.scenes.Count) { Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded."); return null; }
-			return LoadAsync(sceneBuildIndex, Engine.scenes[sceneBuildIndex].name);
 		}
 		static AsyncOperation LoadAsync(int index, string path)
 		{

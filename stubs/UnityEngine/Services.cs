@@ -12,12 +12,7 @@ namespace UnityEngine
 		public static float time => Engine.time;
 		public static float deltaTime => Engine.inFixed ? Engine.fixedDelta : Engine.dt;
 		public static float fixedDeltaTime { get => Engine.fixedDelta; set => Engine.fixedDelta = value; }
-		public static float fixedTime => Engine.fixedTime;
-		public static float unscaledDeltaTime => Host.FrameTime;
-		public static float unscaledTime => Engine.unscaledTime;
-		public static float realtimeSinceStartup => Engine.unscaledTime;
 		public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = value; }
-		public static int frameCount => Engine.frameCount;
 	}
 
 	public enum KeyCode
@@ -34,25 +29,20 @@ namespace UnityEngine
 
 	public sealed class Input
 	{
-		internal static readonly HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		internal static readonly HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static void NextFrame()
 		{
-			up.Clear(); up.UnionWith(held);
 			down.Clear(); down.UnionWith(queued);
-			held.Clear(); held.UnionWith(queued);
 			queued.Clear();
 		}
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-		public static bool GetKey(KeyCode key) => held.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-		public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 	}
 
 	public static class PlayerPrefs
 	{
-		class Data { public Dictionary<string, int> ints { get; set; } = new(); public Dictionary<string, float> floats { get; set; } = new(); public Dictionary<string, string> strings { get; set; } = new(); }
+		class Data { public Dictionary<string, int> ints { get; set; } = new(); public Dictionary<string, string> strings { get; set; } = new(); }
 		internal static string loadedFrom;
 		static Data data;
 		static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
@@ -69,16 +59,13 @@ namespace UnityEngine
 				return data;
 			}
 		}
-		public static bool HasKey(string key) => D.ints.ContainsKey(key) || D.floats.ContainsKey(key) || D.strings.ContainsKey(key);
+		public static bool HasKey(string key) => D.ints.ContainsKey(key) || D.strings.ContainsKey(key);
 		public static int GetInt(string key, int defaultValue = 0) => D.ints.TryGetValue(key, out var v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => D.floats.TryGetValue(key, out var v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => D.strings.TryGetValue(key, out var v) ? v : defaultValue;
-		public static void SetInt(string key, int value) { D.floats.Remove(key); D.strings.Remove(key); D.ints[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { D.ints.Remove(key); D.strings.Remove(key); D.floats[key] = value; Save(); }
-		public static void SetString(string key, string value) { D.ints.Remove(key); D.floats.Remove(key); D.strings[key] = value ?? ""; Save(); }
-		public static void DeleteKey(string key) { D.ints.Remove(key); D.floats.Remove(key); D.strings.Remove(key); Save(); }
-		public static void DeleteAll() { data = new Data(); loadedFrom = FilePath; Save(); }
-		public static void Save()
+		public static void SetInt(string key, int value) { D.strings.Remove(key); D.ints[key] = value; Save(); }
+		public static void SetString(string key, string value) { D.ints.Remove(key); D.strings[key] = value ?? ""; Save(); }
+		public static void DeleteKey(string key) { D.ints.Remove(key); D.strings.Remove(key); Save(); }
+		internal static void Save()
 		{
 			var d = D;
 			Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));
@@ -94,19 +81,15 @@ namespace UnityEngine
 			get { Directory.CreateDirectory(persistent); return persistent; }
 			set { persistent = Path.GetFullPath(value); }
 		}
-		public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
-		public static bool isEditor => false;
 		public static int targetFrameRate { get; set; } = -1;
 		public static void OpenURL(string url) { lock (Debug.gate) Console.Out.WriteLine("OpenURL: " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); Host.Broadcast("OnApplicationQuit"); }
 	}
 
 	public sealed class Screen
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static bool fullScreen { get; set; }
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
+		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
 	}
 
 	public static class Debug
@@ -114,13 +97,9 @@ namespace UnityEngine
 		internal static readonly object gate = new object();
 		static void Write(string s) { lock (gate) Console.Out.WriteLine(s); }
 		public static void Log(object message) => Write(message?.ToString() ?? "Null");
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Write("[Warning] " + (message?.ToString() ?? "Null"));
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Write("[Error] " + (message?.ToString() ?? "Null"));
-		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception exception) => Write("[Exception] " + exception);
-		public static void LogException(Exception exception, Object context) => LogException(exception);
 	}
 
 	public static class Resources
@@ -143,13 +122,6 @@ namespace UnityEngine
 					return o;
 				}
 			return null;
-		}
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			var o = Load(path);
-			if (o is GameObject g && typeof(Component).IsAssignableFrom(systemTypeInstance)) return g.GetComponent(systemTypeInstance);
-			return systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
 		public static void UnloadAsset(Object assetToUnload)
 		{

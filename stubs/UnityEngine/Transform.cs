@@ -27,11 +27,9 @@ namespace UnityEngine
 			get => _parent is null ? lr : _parent.rotation * lr;
 			set => lr = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 lossyScale => _parent is null ? ls : Vector3.Scale(_parent.lossyScale, ls);
+		Vector3 lossyScale => _parent is null ? ls : Vector3.Scale(_parent.lossyScale, ls);
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -43,11 +41,9 @@ namespace UnityEngine
 			var v = Quaternion.Inverse(lr) * ((_parent is null ? p : _parent.InverseTransformPoint(p)) - lp);
 			return Div(v, ls);
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+		Vector3 TransformDirection(Vector3 d) => rotation * d;
 		static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
-		public void Translate(Vector3 v) => Translate(v, Space.Self);
 		public void Translate(Vector3 v, Space relativeTo) => position += relativeTo == Space.World ? v : TransformDirection(v);
 		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
 		public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
@@ -58,15 +54,7 @@ namespace UnityEngine
 			if (relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-		public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
-		public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			var q = Quaternion.AngleAxis(angle, relativeTo == Space.Self ? TransformDirection(axis) : axis);
-			rotation = q * rotation;
-		}
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -88,7 +76,6 @@ namespace UnityEngine
 			if (worldPositionStays) { position = wp; rotation = wr; ls = p is null ? ws : Div(ws, p.lossyScale); }
 			if (was != go.activeInHierarchy) Engine.Propagate(go, !was);
 		}
-		public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
 		public Transform root { get { var t = this; while (t._parent is not null) t = t._parent; return t; } }
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
@@ -104,24 +91,12 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		List<Transform> Siblings => _parent?.children;
-		public int GetSiblingIndex() => Siblings?.IndexOf(this) ?? Engine.Roots().IndexOf(go);
-		public void SetSiblingIndex(int index)
-		{
-			var s = Siblings;
-			if (s is null) { Engine.objects.Remove(go); Engine.objects.Insert(System.Math.Clamp(index, 0, Engine.objects.Count), go); return; }
-			s.Remove(this);
-			s.Insert(System.Math.Clamp(index, 0, s.Count), this);
-		}
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
 	public class RectTransform : Transform
 	{
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f), sizeDelta = new Vector2(100, 100);
+		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 anchoredPosition { get => new Vector2(lp.x, lp.y); set => lp = new Vector3(value.x, value.y, lp.z); }
 	}
 }

@@ -9,8 +9,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		[SerializeField] Color m_Color = Color.white;
-		public bool raycastTarget = true;
-		public Material material;
 		Color fadeFrom, fadeTo;
 		float fadeTime, fadeLength = -1;
 		bool fadeUnscaled;
@@ -30,16 +28,11 @@ namespace UnityEngine.UI
 			c.a = alpha;
 			Fade(c, duration, ignoreTimeScale);
 		}
-		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-		{
-			if (!useAlpha) targetColor.a = canvasRenderer.GetColor().a;
-			Fade(targetColor, duration, ignoreTimeScale);
-		}
 
 		internal void Update()
 		{
 			if (fadeLength < 0) return;
-			fadeTime += fadeUnscaled ? Time.unscaledDeltaTime : Time.deltaTime;
+			fadeTime += fadeUnscaled ? Host.FrameTime : Time.deltaTime;
 			float t = Mathf.Clamp01(fadeTime / fadeLength);
 			canvasRenderer.SetColor(Color.Lerp(fadeFrom, fadeTo, t));
 			if (t >= 1) fadeLength = -1;
@@ -48,7 +41,6 @@ namespace UnityEngine.UI
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		public bool maskable = true;
 	}
 
 	public class Text : MaskableGraphic
@@ -93,29 +85,25 @@ namespace UnityEngine.UI
 	{
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
 		[SerializeField] float m_Value;
-		public float minValue, maxValue = 1f;
-		public bool wholeNumbers;
+		internal float maxValue = 1f;
 		public SliderEvent onValueChanged = new SliderEvent();
 		public float value
 		{
 			get => m_Value;
 			set
 			{
-				float v = Mathf.Clamp(value, minValue, maxValue);
-				if (wholeNumbers) v = Mathf.Round(v);
+				float v = Mathf.Clamp(value, 0, maxValue);
 				if (v == m_Value) return;
 				m_Value = v;
 				onValueChanged.Invoke(v);
 			}
 		}
-		public float normalizedValue { get => Mathf.InverseLerp(minValue, maxValue, m_Value); set => this.value = Mathf.Lerp(minValue, maxValue, value); }
 	}
 
 	public class Dropdown : Selectable
 	{
 		[Serializable] public class OptionData { public string text; public Sprite image; public OptionData() { } public OptionData(string text) { this.text = text; } }
 		[Serializable] public class DropdownEvent : UnityEvent<int> { }
-		public Text captionText;
 		public List<OptionData> options = new List<OptionData>();
 		public DropdownEvent onValueChanged = new DropdownEvent();
 		[SerializeField] int m_Value;
@@ -127,24 +115,15 @@ namespace UnityEngine.UI
 				int v = options.Count == 0 ? 0 : Mathf.Clamp(value, 0, options.Count - 1);
 				if (v == m_Value) return;
 				m_Value = v;
-				RefreshShownValue();
 				onValueChanged.Invoke(v);
 			}
 		}
-		public void RefreshShownValue() { if (captionText != null) captionText.text = m_Value < options.Count ? options[m_Value].text : ""; }
-		public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
-		public void AddOptions(List<string> texts) { foreach (string t in texts) options.Add(new OptionData(t)); RefreshShownValue(); }
-		public void AddOptions(List<OptionData> list) { options.AddRange(list); RefreshShownValue(); }
 	}
 
 	public class InputField : Selectable
 	{
-		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
 		[SerializeField] string m_Text = "";
-		public int characterLimit;
-		public Text textComponent;
-		public SubmitEvent onEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		public string text
 		{
@@ -152,10 +131,8 @@ namespace UnityEngine.UI
 			set
 			{
 				string v = value ?? "";
-				if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
 				if (v == m_Text) return;
 				m_Text = v;
-				if (textComponent != null) textComponent.text = v;
 				onValueChanged.Invoke(v);
 			}
 		}
@@ -166,9 +143,7 @@ namespace UnityEngine.UI
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
 		public float spacing;
-		public bool childForceExpandWidth = true, childForceExpandHeight = true;
 	}
 
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 }

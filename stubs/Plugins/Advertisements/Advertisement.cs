@@ -13,7 +13,7 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static bool isSupported { get { return true; } }
-		public static bool isInitialized { get; private set; }
+		internal static bool isInitialized { get; private set; }
 		public static string gameId { get; private set; }
 		public static bool testMode { get; private set; }
 

@@ -15,7 +15,7 @@ namespace DEngine.Unity.Photon
 		int wait;
 		GameServer.Session session;
 
-		public bool IsConnected => session != null && !session.closed;
+		internal bool IsConnected => session != null && !session.closed;
 
 		public void Connect(string serverAddress, string applicationName)
 		{

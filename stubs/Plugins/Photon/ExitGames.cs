@@ -32,11 +32,6 @@ namespace ExitGames.Client.Photon
 	{
 		public byte Code;
 		public Dictionary<byte, object> Parameters = new Dictionary<byte, object>();
-		public object this[byte key]
-		{
-			get { return Parameters.TryGetValue(key, out var v) ? v : null; }
-			set { Parameters[key] = value; }
-		}
 	}
 
 	public enum StatusCode

@@ -52,7 +52,6 @@ public static class PhotonNetwork
 	public static bool isMasterClient => offline || currentRoom != null && currentRoom.MasterClientId == player.ID;
 	public static string playerName { get => player.NickName; set => player.NickName = value; }
 	public static PhotonPlayer[] playerList => currentRoom == null ? new[] { player } : currentRoom.players.ToArray();
-	public static PhotonPlayer[] otherPlayers => playerList.Where(p => !p.IsLocal).ToArray();
 	static bool OnMaster => !offline && state == ConnectionState.Connected && server != null;
 	public static int countOfPlayers => OnMaster ? server.rooms.Sum(r => r.PlayerCount) + (currentRoom == null ? 1 : 0) : 0;
 	public static int GetPing() => OnMaster ? server.LatencyMs : 0;
@@ -86,25 +85,15 @@ public static class PhotonNetwork
 
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
 	{
-		return RoomOperation("CreateRoom", roomName, roomOptions, true, false, false);
+		return RoomOperation("CreateRoom", roomName, roomOptions, true, false);
 	}
 
 	public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
 	{
-		return RoomOperation("JoinOrCreateRoom", roomName, roomOptions, true, true, false);
+		return RoomOperation("JoinOrCreateRoom", roomName, roomOptions, true, true);
 	}
 
-	public static bool JoinRoom(string roomName)
-	{
-		return RoomOperation("JoinRoom", roomName, null, false, true, false);
-	}
-
-	public static bool JoinRandomRoom()
-	{
-		return RoomOperation("JoinRandomRoom", null, null, false, true, true);
-	}
-
-	static bool RoomOperation(string op, string roomName, RoomOptions options, bool create, bool join, bool random)
+	static bool RoomOperation(string op, string roomName, RoomOptions options, bool create, bool join)
 	{
 		if (currentRoom != null) { Debug.LogError(op + " failed. The client is already in a room."); return false; }
 		if (offline)
@@ -116,9 +105,7 @@ public static class PhotonNetwork
 		pending.Add(() =>
 		{
 			if (currentRoom != null) return;
-			Room r = random
-				? server.rooms.FirstOrDefault(x => x.IsVisible && x.IsOpen && !x.IsFull)
-				: server.rooms.FirstOrDefault(x => x.Name == roomName);
+			Room r = server.rooms.FirstOrDefault(x => x.Name == roomName);
 			if (r == null && create)
 			{
 				r = new Room(roomName ?? Guid.NewGuid().ToString(), options);
@@ -126,7 +113,6 @@ public static class PhotonNetwork
 				Enter(r, true);
 			}
 			else if (r != null && join && r.IsOpen && !r.IsFull) Enter(r, false);
-			else if (random) Host.Broadcast("OnPhotonRandomJoinFailed");
 			else Host.Broadcast(join ? "OnPhotonJoinRoomFailed" : "OnPhotonCreateGameFailed");
 		});
 		Pumped();

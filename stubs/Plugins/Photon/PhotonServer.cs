@@ -10,7 +10,7 @@ public class PhotonServer
 	internal readonly List<Room> rooms = new List<Room>();
 	internal bool running = true;
 	readonly string key;
-	public int LatencyMs;
+	internal int LatencyMs;
 
 	PhotonServer(string key) { this.key = key; }
 
@@ -61,21 +61,11 @@ public class PhotonServer
 	public PhotonPlayer[] GetPlayers(string roomName) => GetRoom(roomName)?.players.ToArray() ?? new PhotonPlayer[0];
 
 	// Another player joins the room; set his properties with PhotonPlayer.SetCustomProperties.
-	public PhotonPlayer AddPlayer(string roomName, string nickName)
+	internal PhotonPlayer AddPlayer(string roomName, string nickName)
 	{
 		var r = GetRoom(roomName);
 		var p = r.AddPlayer(new PhotonPlayer(false, nickName));
 		if (PhotonNetwork.InRoom(r)) PhotonNetwork.Queue(() => UnityEngine.Host.Broadcast("OnPhotonPlayerConnected", p));
 		return p;
-	}
-
-	public void RemovePlayer(string roomName, int playerId)
-	{
-		var r = GetRoom(roomName);
-		var p = r?.players.FirstOrDefault(x => x.ID == playerId && !x.IsLocal);
-		if (p == null) return;
-		r.RemovePlayer(p);
-		if (PhotonNetwork.InRoom(r)) PhotonNetwork.Queue(() => UnityEngine.Host.Broadcast("OnPhotonPlayerDisconnected", p));
-		else if (r.PlayerCount == 0) rooms.Remove(r);
 	}
 }

@@ -10,9 +10,9 @@ public class PunRPC : Attribute { }
 
 public class PhotonView : UnityEngine.MonoBehaviour
 {
-	public int viewID;
+	internal int viewID;
 	// 0 for an object placed in the scene (it belongs to the master client), otherwise the creator's player ID.
-	public int ownerId;
+	internal int ownerId;
 	bool instantiated;
 	object[] data;
 
@@ -30,8 +30,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
 			return ownerId == 0 ? PhotonNetwork.isMasterClient : ownerId == PhotonNetwork.player.ID;
 		}
 	}
-
-	public PhotonPlayer owner => PhotonNetwork.playerList.FirstOrDefault(p => p.ID == ownerId);
 
 	internal void SetInstantiated(int owner, int id, object[] instData)
 	{

@@ -35,8 +35,7 @@ public class RoomInfo
 	public byte MaxPlayers => maxPlayersField;
 	public byte maxPlayers => maxPlayersField;
 	public virtual bool IsOpen { get => openField; set => openField = value; }
-	public bool open { get => IsOpen; set => IsOpen = value; }
-	public bool IsVisible { get => visibleField; set => visibleField = value; }
+	internal bool IsVisible { get => visibleField; set => visibleField = value; }
 	public Hashtable CustomProperties => properties;
 	public Hashtable customProperties => properties;
 	public override string ToString() => $"Room '{roomName}' {PlayerCount}/{maxPlayersField} open:{openField}";
@@ -104,7 +103,6 @@ public class PhotonPlayer
 	public string NickName { get; set; }
 	public Hashtable CustomProperties => properties;
 	public Hashtable customProperties => properties;
-	public bool isMasterClient => room != null && room.MasterClientId == ID || IsLocal && PhotonNetwork.offlineMode;
 
 	public void SetCustomProperties(Hashtable propertiesToSet) => Merge(properties, propertiesToSet);
 

@@ -13,11 +13,11 @@ public class PieStatData
 public class PieChart : MonoBehaviour
 {
 	public List<PieStatData> pieData = new List<PieStatData>();
-	public float playTime = 1f;
+	internal float playTime = 1f;
 	// Each slice's share of the total (0..1), as of the last GeneratePieChart/UpdateData.
 	public List<float> shares = new List<float>();
 	// How far the slices have grown in (0 after Reset, 1 when played out).
-	public float Fill { get; private set; }
+	internal float Fill { get; private set; }
 	public bool Init { get; private set; }
 	bool playing;
 

@@ -4,11 +4,11 @@ using UnityEngine;
 
 public class RCC_CarControllerV3 : MonoBehaviour
 {
-	public float maxspeed = 220f;      // km/h
-	public float acceleration = 20f;   // km/h per second
-	public float steerSpeed = 40f;     // degrees per second at full lock
-	public float gasInput;             // 0..1
-	public float brakeInput;           // 0..1
+	internal float maxspeed = 220f;      // km/h
+	internal float acceleration = 20f;   // km/h per second
+	internal float steerSpeed = 40f;     // degrees per second at full lock
+	internal float gasInput;             // 0..1
+	internal float brakeInput;           // 0..1
 	public float steerInput;           // -1..1
 	public float speed;                // km/h
 

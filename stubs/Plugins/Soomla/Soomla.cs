@@ -8,7 +8,6 @@ namespace Soomla
 {
 	public static class SoomlaUtils
 	{
-		public static void LogDebug(string tag, string msg) { Debug.Log(tag + " " + msg); }
 		public static void LogError(string tag, string msg) { Debug.LogError(tag + " " + msg); }
 	}
 }

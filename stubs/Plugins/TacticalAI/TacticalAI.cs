@@ -22,8 +22,8 @@ namespace TacticalAI
 	public class HealthScript : MonoBehaviour
 	{
 		public float health = 100f;
-		public float destroyDelay = 3f;   // the body stays this long after death
-		public bool IsDead { get { return health <= 0f; } }
+		internal float destroyDelay = 3f;   // the body stays this long after death
+		internal bool IsDead { get { return health <= 0f; } }
 
 		public void Damage1(float amount)
 		{
@@ -43,7 +43,7 @@ namespace TacticalAI
 
 		public IdleBehaviour myIdleBehaviour = IdleBehaviour.Stand;
 		public float wanderRadius = 10f;
-		public float walkSpeed = 2f;
+		internal float walkSpeed = 2f;
 		Vector3 home, destination;
 
 		void Start()

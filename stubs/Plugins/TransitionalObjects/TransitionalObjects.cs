@@ -12,30 +12,15 @@ namespace TransitionalObjects
 
 		public TransitionState state = TransitionState.Waiting;
 		public float transitionInTime = 0.5f;
-		public float fadeOutTime = 0.5f;
+		internal float fadeOutTime = 0.5f;
 		float elapsed;
-
-		// 0 at the start values, 1 when fully in.
-		public float Alpha
-		{
-			get
-			{
-				switch (state)
-				{
-					case TransitionState.TransitioningIn: return transitionInTime > 0 ? Mathf.Clamp(elapsed / transitionInTime, 0f, 1f) : 1f;
-					case TransitionState.Finished: return 1f;
-					case TransitionState.TransitioningOut: return fadeOutTime > 0 ? 1f - Mathf.Clamp(elapsed / fadeOutTime, 0f, 1f) : 0f;
-					default: return 0f;
-				}
-			}
-		}
 
 		public void JumpToStart() { state = TransitionState.Waiting; elapsed = 0; }
 		// A negative delay starts the transition already that far in.
 		public void Begin(float delay) { state = TransitionState.TransitioningIn; elapsed = -delay; }
 		public void FadeOut() { state = TransitionState.TransitioningOut; elapsed = 0; }
 
-		public void Advance(float deltaTime)
+		internal void Advance(float deltaTime)
 		{
 			if (state == TransitionState.TransitioningIn)
 			{
@@ -56,8 +41,8 @@ public class TransitionalObject : MonoBehaviour
 	public List<TransitionalObjects.BaseTransition> transitions = new List<TransitionalObjects.BaseTransition> { new TransitionalObjects.BaseTransition() };
 	public float Delay;
 
-	public bool IsFadingOut { get { return transitions.Exists(t => t.state == TransitionalObjects.BaseTransition.TransitionState.TransitioningOut); } }
-	public bool IsIn
+	internal bool IsFadingOut { get { return transitions.Exists(t => t.state == TransitionalObjects.BaseTransition.TransitionState.TransitioningOut); } }
+	internal bool IsIn
 	{
 		get
 		{
@@ -144,7 +129,7 @@ public class StateBasedTransition : MonoBehaviour
 {
 	public enum State { Opening, Closing }
 
-	public State CurrentState { get; private set; } = State.Closing;
+	internal State CurrentState { get; private set; } = State.Closing;
 
 	public void SwitchState(State state)
 	{
