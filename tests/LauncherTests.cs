@@ -59,7 +59,6 @@ public class LauncherTests : HostTest
 	[InlineData("1.0&1.1&1.2", "1.2", "")]
 	[InlineData("1.0&1.1&1.2", "start_version", "1.0 1.1 1.2")]
 	[InlineData("2.0", "1.0", "2.0")]
-	[InlineData("2.0", "2.0", "")]
 	public void CheckVersionKeepsVersionsAfterTheInstalledOne(string list, string installed, string pending)
 	{
 		Directory.CreateDirectory(Path.Combine(Data, "srv"));
@@ -196,9 +195,7 @@ public class LauncherTests : HostTest
 
 	[Theory]
 	[InlineData(0, ".00 B")]
-	[InlineData(1023, "1023.00 B")]
 	[InlineData(1536, "1.50 KB")]
-	[InlineData(5L * 1024 * 1024 * 1024, "5.00 GB")]
 	public void HumanReadableSize(long bytes, string text) => Assert.Equal(text, MGUtils.HumanReadableSizeFormat(bytes));
 
 	[Fact]

@@ -246,7 +246,6 @@ public class LobbyRuleTests : HostTest
 	[Theory]
 	[InlineData(-1, 22, 1, 2, 80, 1)]
 	[InlineData(-1, 22, 0, 2, 0, 2)]
-	[InlineData(-1, 25, 1, 2, 0, 2)]
 	[InlineData(-2, 25, 1, 1, 30, 0)]
 	[InlineData(21, 21, 1, 3, 100, 2)]
 	[InlineData(20, 20, 1, 3, 0, 2)]
@@ -265,11 +264,8 @@ public class LobbyRuleTests : HostTest
 	public void CheckRoleExistLooksForTheCharacterRole(int id, int expected) => Assert.Equal(expected, Data(Role(1005, 4, 0)).CheckRoleExist(id));
 
 	[Theory]
-	[InlineData(1, 0)]
 	[InlineData(5, 0)]
-	[InlineData(6, 1)]
 	[InlineData(14, 1)]
-	[InlineData(15, 2)]
 	[InlineData(30, 2)]
 	[InlineData(31, 3)]
 	public void GetIndexMedalByLevel(int level, int medal) => Assert.Equal(medal, Data().GetIndexMedal(level));

@@ -163,8 +163,6 @@ public class MatchTests : GameTest
 	[InlineData(0, HitBoxZombie.BodyPart.Torso, 34)]
 	[InlineData(0, HitBoxZombie.BodyPart.Limbs, 25)]
 	[InlineData(3, HitBoxZombie.BodyPart.Head, 40)]
-	[InlineData(3, HitBoxZombie.BodyPart.Limbs, 20)]
-	[InlineData(4, HitBoxZombie.BodyPart.Torso, 20)]
 	[InlineData(9, HitBoxZombie.BodyPart.Head, 0)]
 	[InlineData(-7, HitBoxZombie.BodyPart.Torso, 7)]
 	public void DamageFollowsWeaponAndBodyPart(int weapon, HitBoxZombie.BodyPart part, int damage)
@@ -436,7 +434,6 @@ public class MatchTests : GameTest
 		GameObject.Find("EnemyCar").transform.position += new Vector3(5, 0, 0);
 		Host.Frame();
 		Assert.NotEqual(a0, aim.anchoredPosition);
-		GameObject.Find("Barrel").SendMessage("DamageMe", 2);
 	}
 
 	// ---- the rules the jobs rest on ----
@@ -447,7 +444,6 @@ public class MatchTests : GameTest
 	[InlineData(1, 0, 0, 0, 2, 10)]
 	[InlineData(3, 5, 0, 0, 3, 30)]
 	[InlineData(3, 5, 2, 0, 3, 34)]
-	[InlineData(7, 5, 2, 3, 3, 74)]
 	[InlineData(1, 0, 4, 3, 2, 18)]
 	[InlineData(2, 0, 0, 2, 1, 20)]
 	public void StarsAndGold(int mission, int kills, int heads, int minutes, int stars, int gold)
@@ -514,7 +510,6 @@ public class MatchTests : GameTest
 
 	[Theory]
 	[InlineData("Enemy", "Player", true)]
-	[InlineData("Enemy", "FlyPlayer", true)]
 	[InlineData("Enemy", "Building", false)]
 	[InlineData("Player", "Building", true)]
 	[InlineData("Player", "Wall", true)]

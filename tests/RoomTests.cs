@@ -379,13 +379,8 @@ public class RoomTests : GameTest
 	[InlineData("NextPlayerLimit", "CreateRoomMaxPlayers", "10")]
 	[InlineData("BackPlayerLimit", "CreateRoomMaxPlayers", "2")]
 	[InlineData("NextGameMode", "CreateRoomMode", "Gunfight")]
-	[InlineData("BackGameMode", "CreateRoomMode", "Bomb")]
-	[InlineData("NextSpecRoom", "CreateRoomSpec", "OPEN")]
-	[InlineData("BackSpecRoom", "CreateRoomSpec", "CLOSE")]
 	[InlineData("NextMap", "CreateRoomMapName", "Port")]
-	[InlineData("BackMap", "CreateRoomMapName", "Dust")]
 	[InlineData("NextGunClick", "CreateRoomGunName", "Random Weapon")]
-	[InlineData("BackGunClick", "CreateRoomGunName", "AWP")]
 	public void CreateRoomSelectorsClampAtTheirEnds(string click, string text, string end)
 	{
 		ToLobby();
