@@ -400,6 +400,7 @@ static class MatchScenes
 		Child(intro, "Rider").AddComponent<MeshRenderer>();
 		intro.AddComponent<AutoRotate>();
 		gp.IntroObjects.Add(intro);
+		ui.DriveBtn.GetComponent<Button>().onClick.AddListener(gp.UpDraft);
 
 		GameObject car = Root("EnemyCar", new Vector3(20, 0.75f, 10));
 		car.AddComponent<BoxCollider>().size = new Vector3(2, 1.5f, 4);
@@ -522,8 +523,10 @@ static class MatchScenes
 		rc.ctWin = new AudioClip("ctwin");
 		rc.tWin = new AudioClip("twin");
 		rc.mc = rcPrefab.AddComponent<MatchChat>();
+		rcPrefab.AddComponent<PhotonView>();
 		rc.mc.ChatWindow = Child(rcPrefab, "ChatWindow", default, false);
-		Ui<Text>(rc.mc.ChatWindow.transform, "ChatText").text = "Chat";
+		rc.mc.Chat = Scenes.Chat(rc.mc.ChatWindow.transform);
+		Ui<Button>(rc.mc.Chat.transform, "ChatSend");
 		GameObject spotPrefab = Host.NewPrefab("GrenadeSpot");
 		GrenadeSpot spot = spotPrefab.AddComponent<GrenadeSpot>();
 		spot.grenadeID = Scenes.Grenades[0].id;
@@ -548,6 +551,15 @@ static class MatchScenes
 		ui.ViewerBtn.GetComponent<Button>().onClick.AddListener(ui.Viewer_click);
 		Ui<Button>(canvas.transform, "ItemBtn").onClick.AddListener(ui.OpenItemMenu);
 		Ui<Button>(canvas.transform, "ChatBtn").onClick.AddListener(ui.OpenChat_click);
+		RectTransform round = Ui<RectTransform>(canvas.transform, "RoundHow");
+		ui.roundTimeText = Ui<Text>(round, "RoundTime");
+		ui.roundCounterText = Ui<Text>(round, "CounterAlive");
+		ui.roundCounterScoreText = Ui<Text>(round, "CounterScore");
+		ui.roundTerorScoreText = Ui<Text>(round, "TerorScore");
+		ui.roundTerorText = Ui<Text>(round, "TerorAlive");
 		Wake();
+		// The send button of the chat in the room controller InitGamePlay made, wired as in the prefab.
+		MatchChat mc = GameSettings.rc.mc;
+		mc.Chat.transform.Find("ChatSend").GetComponent<Button>().onClick.AddListener(mc.Send_click);
 	}
 }

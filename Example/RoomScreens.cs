@@ -150,14 +150,7 @@ public static partial class Scenes
 		go.transform.SetParent(canvas, false);
 		Transform t = go.transform;
 		// Built before WaitRoom so that their Start runs before WaitRoom's Start hides the room.
-		ChatPanel chat = Ui<ChatPanel>(t, "ChatPanel");
-		chat.Container = Ui<RectTransform>(chat.transform, "ChatLines");
-		chat.InputChat = Ui<InputField>(chat.transform, "ChatInput");
-		GameObject line = Host.NewPrefab("ItemChat");
-		ItemChat item = line.AddComponent<ItemChat>();
-		item.txtChat = RoomText(line.transform, "ChatText");
-		item.Avatar = Ui<Image>(line.transform, "ChatAvatar");
-		chat.ItemChatPrefab = line;
+		ChatPanel chat = Chat(t);
 		Btn(chat.transform, "ChatSend", "Send", chat.Send_click);
 
 		ResetRoom reset = Ui<ResetRoom>(t, "ResetRoom");
@@ -176,6 +169,20 @@ public static partial class Scenes
 		Btn(t, "WaitBets", "Bets", reset.Show);
 		Btn(t, "WaitStart", "Start", rooms.ActiveSceneGP);
 		Btn(t, "WaitLeave", "Leave", wait.LeaveRoom_click);
+	}
+
+	/// <summary>A chat panel (the wait room's, the match's window): its lines, its input and the line prefab.</summary>
+	public static ChatPanel Chat(Transform parent)
+	{
+		ChatPanel chat = Ui<ChatPanel>(parent, "ChatPanel");
+		chat.Container = Ui<RectTransform>(chat.transform, "ChatLines");
+		chat.InputChat = Ui<InputField>(chat.transform, "ChatInput");
+		GameObject line = Host.NewPrefab("ItemChat");
+		ItemChat item = line.AddComponent<ItemChat>();
+		item.txtChat = RoomText(line.transform, "ChatText");
+		item.Avatar = Ui<Image>(line.transform, "ChatAvatar");
+		chat.ItemChatPrefab = line;
+		return chat;
 	}
 
 	static InfoPlayer BuildInfoPlayer(Transform canvas)

@@ -92,7 +92,7 @@ public class MatchTests : GameTest
 	{
 		Enter(Scenes.MissionCity, 3);
 		PlayerNetwork me = Spawned();
-		Program.Run("click GamePlay UpDraft");
+		Program.Run("click DriveBtn OnPointerClick");
 		Assert.Equal("Go to near motor !", Object.FindObjectOfType<msgFly>().TxtMsg.text);
 		me.transform.position = GameObject.Find("MotorSeat").transform.position + Vector3.right;
 		Program.Run("click GamePlay UpDraft");
@@ -344,7 +344,7 @@ public class MatchTests : GameTest
 	[Fact]
 	public void PvPRoomSpawnsShowsTheWinnerUsesItemsSpectatesAndChats()
 	{
-		Enter(Scenes.PvPDust, 0, new Hashtable { { "MapName", Scenes.PvPDust }, { "GameMode", "TDM" }, { "RoundDuration", 2f } });
+		Enter(Scenes.PvPDust, 0, PvPRoom("TDM", 2f));
 		foreach (int id in new[] { 20, 23, 24 })
 		{
 			var role = new DEngine.Common.GameLogic.UserRoleCL();
@@ -376,12 +376,74 @@ public class MatchTests : GameTest
 		Assert.Same(rc.ctWin, rc.ZeroStrikeX.clip);
 		Assert.Equal(1, rc.SoundBas);
 		Program.Run("click UIPvP OpenChat_click");
-		Assert.NotNull(GameObject.Find("ChatWindow"));
+		Program.Run("type ChatInput gg");
+		Program.Run("click ChatSend OnPointerClick");
+		Assert.Equal("gg", TextOf("ChatText"));
 		PlayerNetwork me = rc.ourPlayer;
 		Program.Run("click UIPvP Viewer_click");
 		Host.Frame();
 		Assert.True(me == null && rc.ourPlayer == null);
 		Assert.Equal(0, GameSettings.ourTeam);
+	}
+
+	[Fact]
+	public void GrenadesWinMissionOneFromTheLobbyAndTheServerKeepsIt()
+	{
+		ToLobby(Nick);
+		Program.Run("click MissionsButton OnPointerClick");
+		Program.Run("click Stage1 Stage_click");
+		Program.Run("click MissionInfo Play_click");
+		Assert.True(Host.RunUntil(() => Scene(Scenes.MissionCity) && Gp != null && Gp.ourPlayer != null, 20));
+		zombieAI first = Object.FindObjectsOfType<zombieAI>().First(z => z.name == "Zombie(Clone)");
+		first.BombDmgLong(PhotonNetwork.player.ID);
+		Assert.Equal(70, first.Health);
+		Assert.True(Host.RunUntil(() =>
+		{
+			foreach (zombieAI z in Object.FindObjectsOfType<zombieAI>().Where(z => z.name == "Zombie(Clone)" && z.Health > 0))
+				z.SendMessage("BombDmg", PhotonNetwork.player.ID);
+			return GameObject.Find("CompletePopup") != null;
+		}, 30));
+		Assert.Equal((5, 3, "+10"), (Gp.CountKill, Gp.Star, TextOf("Gold")));
+		Program.Run("key Escape");
+		Assert.True(Host.RunUntil(() => Scene(Scenes.Lobby) && MainMenu.Instance != null, 5));
+		Program.Run("click MissionsButton OnPointerClick");
+		Assert.Equal("2", TextOf("CurrentMission"));
+		Assert.False(MissionMgr.Instance.ListStage[1].LockObj.activeSelf);
+		Assert.Equal(3, MissionMgr.Instance.ListStage[0].Stars.Count(s => s.activeSelf));
+		var account = Server.GetAccount(Nick);
+		Assert.Equal((2, 5), (account.User.Base.MissionUnlock, account.User.Base.ZombieKills));
+		Assert.Contains("<Star>3</Star>", account.MissionXml);
+	}
+
+	static Hashtable PvPRoom(string mode, float roundDuration) => new Hashtable { { "MapName", Scenes.PvPDust }, { "GameMode", mode }, { "RoundDuration", roundDuration } };
+
+	[Fact]
+	public void GunfightEndsAtItsRoundsAndTheServerPaysTheBet()
+	{
+		Hashtable room = PvPRoom("Gunfight", 1f);
+		room["Rounds"] = 3; room["Gold"] = 2000;
+		Enter(Scenes.PvPDust, 0, room);
+		Host.RunFrames(2);
+		PhotonNetwork.Instantiate("Player1", Vector3.zero, Quaternion.identity, 0, new object[] { 2 }).GetComponent<PlayerNetwork>().DealDmgZombie(100, PhotonNetwork.player.ID);
+		Assert.True(Host.RunUntil(() => TextOf("CounterScore") == "3", 20));
+		Assert.Equal("0", TextOf("TerorScore"));
+		Assert.True(Host.RunUntil(() => Scene(Scenes.Lobby) && MainMenu.Instance != null, 10));
+		Assert.False(PhotonNetwork.inRoom);
+		var b = Server.GetAccount(Nick).User.Base;
+		Assert.Equal((4000, 1, 0, 1), (b.Gold, b.TotalWin, b.TotalLost, b.EnemyKills));
+		Program.Run("click ProfileButton OnPointerClick");
+		Assert.Equal((4000, "1"), (DataManager.Instance.User.Base.Gold, TextOf("InfoWins")));
+	}
+
+	[Fact]
+	public void EscapeLeavesAPvPMatchShowingItsRoundTime()
+	{
+		Enter(Scenes.PvPDust, 0, PvPRoom("TDM", 600f));
+		Host.RunSeconds(1.5f);
+		Assert.Equal(("09:59", "1", "0"), (TextOf("RoundTime"), TextOf("CounterAlive"), TextOf("CounterScore")));
+		Program.Run("key Escape");
+		Assert.True(Host.RunUntil(() => Scene(Scenes.Lobby) && MainMenu.Instance != null, 5));
+		Assert.False(PhotonNetwork.inRoom);
 	}
 
 	[Fact]

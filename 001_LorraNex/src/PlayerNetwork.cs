@@ -90,6 +90,11 @@ public class PlayerNetwork : Photon.MonoBehaviour
 			{
 				GamePlayControler.Instance.SoundDie();
 			}
+			// A PvP match counts the kills of our player.
+			if (attackerId == PhotonNetwork.player.ID && GameSettings.rc)
+			{
+				GameSettings.rc.CountKill++;
+			}
 		}
 	}
 

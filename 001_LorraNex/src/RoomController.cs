@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Runs a PvP match; InitGamePlay makes it from a prefab and fills its spawn points. Our player
@@ -9,7 +10,10 @@ using UnityEngine;
 /// the next round, while in "TDM" and "FFA" the dead respawn after respawnDelay. When time runs out
 /// the team with more living players wins. currentGameStatus (and TeamWinGunFight in "Gunfight")
 /// is then 1 or 2 for the winner, 3 for a draw; UIPvP shows it, and resultTime later a new round
-/// starts with every player put back at a spawn point.
+/// starts with every player put back at a spawn point. UIPvP's round texts show the time left, each
+/// team's living players and its won rounds. When a team has won the room's "Rounds" (a Gunfight
+/// room's), the match ends: the result goes to the game server (the room's "Gold" bet won or lost)
+/// and resultTime later we leave for the lobby, as Escape does at any time.
 /// </summary>
 public class RoomController : MonoBehaviour
 {
@@ -43,10 +47,14 @@ public class RoomController : MonoBehaviour
 
 	public float respawnDelay = 3f;
 	public float resultTime = 5f;
+	// Players of the other teams killed by our player in this match.
+	[HideInInspector]
+	public int CountKill;
 
 	float roundDuration;
 	float roundEnd;
 	float respawnAt;
+	int winsA, winsB;
 
 	void Awake()
 	{
@@ -111,6 +119,11 @@ public class RoomController : MonoBehaviour
 
 	void Update()
 	{
+		if (Input.GetKeyDown(KeyCode.Escape))
+		{
+			LeaveMatch();
+			return;
+		}
 		if (currentGameStatus != 0)
 		{
 			return;
@@ -153,6 +166,12 @@ public class RoomController : MonoBehaviour
 		{
 			EndRound(1);
 		}
+		int left = Mathf.Max(0, Mathf.CeilToInt(roundEnd - Time.time));
+		UIPvP.Instance.roundTimeText.text = string.Format("{0:00}:{1:00}", left / 60, left % 60);
+		UIPvP.Instance.roundCounterText.text = aliveA.ToString();
+		UIPvP.Instance.roundTerorText.text = aliveB.ToString();
+		UIPvP.Instance.roundCounterScoreText.text = winsA.ToString();
+		UIPvP.Instance.roundTerorScoreText.text = winsB.ToString();
 	}
 
 	void EndRound(int winner)
@@ -162,9 +181,32 @@ public class RoomController : MonoBehaviour
 		{
 			TeamWinGunFight = winner;
 		}
+		if (winner == 1)
+		{
+			winsA++;
+		}
+		else if (winner == 2)
+		{
+			winsB++;
+		}
 		showScoreBoard = true;
 		UIPvP.Instance.showResult = true;
+		object rounds = PhotonNetwork.room.customProperties["Rounds"];
+		if (rounds != null && Mathf.Max(winsA, winsB) >= (int)rounds)
+		{
+			bool won = winner == GameSettings.ourTeam;
+			int gold = currentGameMode == "Gunfight" ? (int)PhotonNetwork.room.customProperties["Gold"] : 0;
+			DataManager.Instance.NetworkObj.SendEndGame(won ? "Win" : "Lose", CountKill, won ? gold : -gold, currentGameMode);
+			Invoke("LeaveMatch", resultTime);
+			return;
+		}
 		Invoke("NewRound", resultTime);
+	}
+
+	void LeaveMatch()
+	{
+		PhotonNetwork.LeaveRoom();
+		SceneManager.LoadScene("UI-Scene");
 	}
 
 	void NewRound()

@@ -51,4 +51,17 @@ public class cyborgShoot : MonoBehaviour
 			Destroy(gameObject, 3);
 		}
 	}
+
+	/// <summary>
+	/// A grenade's hit and its lasting blast, taken as zombieAI takes them.
+	/// </summary>
+	public void BombDmg(int idPlayer)
+	{
+		ApplyDamage(new int[] { -101, 1, 0, idPlayer });
+	}
+
+	public void BombDmgLong(int idPlayer)
+	{
+		ApplyDamage(new int[] { -30, 1, 0, idPlayer });
+	}
 }

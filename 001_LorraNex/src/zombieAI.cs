@@ -136,6 +136,20 @@ public class zombieAI : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A grenade's hit (101) and its lasting blast (30), dealt as a melee hit of that size so the
+	/// kill counts for idPlayer, as the other enemies take them.
+	/// </summary>
+	public void BombDmg(int idPlayer)
+	{
+		ApplyDamage(new int[] { -101, 1, 0, idPlayer });
+	}
+
+	public void BombDmgLong(int idPlayer)
+	{
+		ApplyDamage(new int[] { -30, 1, 0, idPlayer });
+	}
+
+	/// <summary>
 	/// The "Player"-tagged object nearest to pos, or null.
 	/// </summary>
 	internal static Transform NearestPlayer(Vector3 pos)

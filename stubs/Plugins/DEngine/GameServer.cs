@@ -1,6 +1,7 @@
 // HOST SIDE, NOT DEngine API. Stand-in for the game's DEngine server (not the real server): an in-process server registered under an
-// address that keeps accounts in memory, answers zones, register and sign-in, applies what changes the user, and sends friend and rank
-// events. The host or a test can make it send events as another user's action would.
+// address that keeps accounts in memory, answers zones, register and sign-in, applies what changes the user (a PvP match's result is
+// answered with the user in a BattleResult event), and sends friend and rank events. The host or a test can make it send events as
+// another user's action would.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -258,6 +259,15 @@ namespace DEngine.Server
 					b.EnemyKills += Int(p, ParameterCode.Value2);
 					b.BossKill += Int(p, ParameterCode.Value3);
 					b.DestroyBase += Int(p, ParameterCode.Value4);
+					break;
+				}
+				case SubCode.BattleResult: // a PvP match's end: "Win" or "Lose", our kills, the gold won (or lost) and the mode
+				{
+					if (Str(p, ParameterCode.Content) == "Win") b.TotalWin++; else b.TotalLost++;
+					b.EnemyKills += Int(p, ParameterCode.Value);
+					b.Gold += Int(p, ParameterCode.Value2);
+					SendEvent(s, EventCode.Do, ParameterCode.SubOperationCode, SubCode.BattleResult, ParameterCode.Content, Str(p, ParameterCode.Content2),
+						ParameterCode.Value, Serialization.Save(acc.User, true));
 					break;
 				}
 				case SubCode.UpdateSlotChest:
