@@ -398,7 +398,7 @@ public class MatchTests : GameTest
 		Assert.True(Host.RunUntil(() =>
 		{
 			foreach (zombieAI z in Object.FindObjectsOfType<zombieAI>().Where(z => z.name == "Zombie(Clone)" && z.Health > 0))
-				z.SendMessage("BombDmg", PhotonNetwork.player.ID);
+				z.gameObject.SendMessage("BombDmg", PhotonNetwork.player.ID);
 			return GameObject.Find("CompletePopup") != null;
 		}, 30));
 		Assert.Equal((5, 3, "+10"), (Gp.CountKill, Gp.Star, TextOf("Gold")));

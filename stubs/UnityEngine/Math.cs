@@ -200,11 +200,13 @@ namespace UnityEngine
 		public static float Abs(float v) => MathF.Abs(v);
 		internal static float Min(float a, float b) => a < b ? a : b;
 		internal static float Max(float a, float b) => a > b ? a : b;
+		public static int Max(int a, int b) => a > b ? a : b;
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		internal static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float Sin(float f) => MathF.Sin(f);
+		public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
 		internal static float Tan(float f) => MathF.Tan(f);
 	}
 
