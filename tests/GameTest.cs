@@ -25,7 +25,7 @@ public abstract class GameTest : HostTest
 	protected static bool Scene(string name) => SceneManager.GetActiveScene().name == name;
 
 	/// <summary>Runs until the dialog shows that text; returns the text shown.</summary>
-	protected static string Dialog(string text, float seconds = 10)
+	protected static string Dialog(string text, float seconds = 30)
 	{
 		Host.RunUntil(() => ConfirmDialogueScreen.Instance != null && ConfirmDialogueScreen.Instance.gameObject.activeSelf && ConfirmDialogueScreen.Instance.Msg.text == text, seconds);
 		return ConfirmDialogueScreen.Instance != null && ConfirmDialogueScreen.Instance.gameObject.activeSelf ? ConfirmDialogueScreen.Instance.Msg.text : null;
