@@ -3,6 +3,9 @@ using System.IO;
 using System.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 using MGPatcherClient.Core;
+using System.Net.Security;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -59,6 +62,7 @@ public class LauncherTests : HostTest
 	[InlineData("1.0&1.1&1.2", "1.2", "")]
 	[InlineData("1.0&1.1&1.2", "start_version", "1.0 1.1 1.2")]
 	[InlineData("2.0", "1.0", "2.0")]
+	[InlineData("1.0&1.1&1.2", "0.9", "1.0 1.1 1.2")]
 	public void CheckVersionKeepsVersionsAfterTheInstalledOne(string list, string installed, string pending)
 	{
 		Directory.CreateDirectory(Path.Combine(Data, "srv"));
@@ -112,6 +116,51 @@ public class LauncherTests : HostTest
 		Update();
 		Assert.StartsWith("ERROR: Invalid patch file " + Data + "/gamedata.txt", TextOf("ErrorText"));
 		Assert.Equal("1.0", File.ReadAllText(Path.Combine(Data, "CurrentVersion")));
+	}
+
+	[Theory]
+	[InlineData("missing patch")]
+	[InlineData("missing file")]
+	[InlineData("bad delta")]
+	public void FailedStepShowsItsErrorAndKeepsTheInstall(string fault)
+	{
+		string srv = Path.Combine(Data, "srv"), game = Path.Combine(Data, "gamedata.txt");
+		Directory.CreateDirectory(srv);
+		MGVersionControll.CreateVersionFile(srv, new[] { "1.0", "1.1" });
+		File.WriteAllText(Path.Combine(Data, "CurrentVersion"), "1.0");
+		if (fault == "missing file") File.Copy(Repo("webroot/patches/LorraNex_1_0_1_1.zip"), Path.Combine(srv, "LorraNex_1_0_1_1.zip"));
+		else File.Copy(Repo("patches-src/1.0/gamedata.txt"), game);
+		if (fault == "bad delta")
+			using (ZipOutputStream zip = new ZipOutputStream(File.Create(Path.Combine(srv, "LorraNex_1_0_1_1.zip"))))
+				foreach (string[] e in new[] { new[] { "conf.txt", "1\nM\tgamedata.txt\t00\t" + MGFileEntry.GetMD5HashFromFile(game) + "\n" }, new[] { "gamedata.txt", "garbage" } })
+				{
+					byte[] b = System.Text.Encoding.UTF8.GetBytes(e[1]);
+					zip.PutNextEntry(new ZipEntry(e[0]) { Size = b.Length });
+					zip.Write(b, 0, b.Length);
+				}
+		using (WebServer s = new WebServer(Data))
+		{
+			Host.LoadScene(Scenes.Launcher);
+			MGPatcherControllVersion.instance.versionUrl = MGPatcherControllVersion.instance.patchesUrl = s.Url + "srv";
+			Update();
+		}
+		Assert.StartsWith("ERROR: ", TextOf("ErrorText"));
+		Assert.Equal("1.0", File.ReadAllText(Path.Combine(Data, "CurrentVersion")));
+		if (fault != "missing file") Assert.Equal(File.ReadAllText(Repo("patches-src/1.0/gamedata.txt")), File.ReadAllText(game));
+	}
+
+	[Fact]
+	public void UntrustedCertificateIsRefused()
+	{
+		using RSA key = RSA.Create(2048);
+		X509Certificate2 cert = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(System.DateTimeOffset.Now.AddDays(-1), System.DateTimeOffset.Now.AddDays(1));
+		StartLauncher();
+		foreach (RemoteCertificateValidationCallback check in new RemoteCertificateValidationCallback[] { MGPatcherControllVersion.instance.MyRemoteCertificateValidationCallback, MGPatcherUpdater.instance.MyRemoteCertificateValidationCallback })
+		{
+			X509Chain chain = new X509Chain();
+			Assert.False(chain.Build(cert));
+			Assert.False(check(null, cert, chain, SslPolicyErrors.RemoteCertificateChainErrors));
+		}
 	}
 
 	[Fact]

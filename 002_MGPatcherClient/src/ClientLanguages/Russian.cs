@@ -66,7 +66,7 @@ namespace MGPatcherClient.ClientLanguages
         {
             get
             {
-                return "Извлечение файла";
+                return "Извлечение файла ";
             }
         }
         public override string UpdateDone

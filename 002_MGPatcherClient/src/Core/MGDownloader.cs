@@ -16,8 +16,9 @@ namespace MGPatcherClient.Core
             noCachePolicy = new System.Net.Cache.HttpRequestCachePolicy(System.Net.Cache.HttpRequestCacheLevel.NoCacheNoStore);
             req.CachePolicy = noCachePolicy;
 
-            StreamReader bacStr = new StreamReader(req.GetResponse().GetResponseStream());
-            return bacStr.ReadToEnd();
+            using (WebResponse resp = req.GetResponse())
+            using (StreamReader bacStr = new StreamReader(resp.GetResponseStream()))
+                return bacStr.ReadToEnd();
         }
     }
 }

@@ -27,6 +27,7 @@ namespace MGPatcherClient.Core
                     break;
                 total += read;
             }
+            s.Close();
             return Encoding.UTF8.GetString(buffer);
         }
 
@@ -47,6 +48,7 @@ namespace MGPatcherClient.Core
             {
                 StreamUtils.Copy(s, local_file, buffer, (sender, pgs) => { callback(pgs.PercentComplete / 100f); }, TimeSpan.FromMilliseconds(100), null, entry_name, ze.Size);
             }
+            s.Close();
         }
     }
 }

@@ -105,6 +105,7 @@ namespace MGPatcherClient.Core
                                     catch (Exception ex)
                                     {
                                         MGProgressPatch.instance.ErrorText(ex);
+                                        return;
                                     }
 
                                     callback(LanguageControll.language.Modifing + entry.filename + "...", (float)progres);
@@ -129,6 +130,8 @@ namespace MGPatcherClient.Core
                     catch(Exception ex)
                     {
                         UnityEngine.Debug.LogError(ex);
+                        MGProgressPatch.instance.ErrorText(ex);
+                        return;
                     }
                 }
                 MGPatcherControllVersion.instance.SaveLastVersion(MGPatcherControllVersion.instance.Versions[indexPatch]);

@@ -181,7 +181,7 @@ namespace MGPatcherClient.Core
 						chain.ChainPolicy.RevocationFlag = X509RevocationFlag.EntireChain;
 						chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
 						chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan (0, 1, 0);
-						chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllFlags;
+						chain.ChainPolicy.VerificationFlags = X509VerificationFlags.NoFlag;
 						bool chainIsValid = chain.Build ((X509Certificate2)certificate);
 						if (!chainIsValid) {
 							isOk = false;
@@ -282,7 +282,7 @@ namespace MGPatcherClient.Core
 		private void CheckVersion(string versionsString)
 		{
 			string[] newVersions = MGVersionControll.TranscriptVersions(versionsString);
-			int vind = 0;
+			int vind = -1;
 			for(int i = 0; i < newVersions.Length; i++)
 			{
 				if (newVersions[i] == currentVersion)
@@ -293,8 +293,8 @@ namespace MGPatcherClient.Core
 				if (newVersions.Length == 1)
 					vind = -1;
 			}
-			// "start_version", or a one-entry list that does not match, makes the whole server
-			// list pending.
+			// "start_version", or a list that does not hold the installed version, makes the whole
+			// server list pending.
 			if (vind != -1 && currentVersion != "start_version")
 			{
 				if (newVersions.Length != 0)

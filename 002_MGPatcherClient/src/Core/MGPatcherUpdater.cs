@@ -84,7 +84,7 @@ namespace MGPatcherClient.Core
                     chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
                     // Allows up to one minute to fetch revocation data on each rebuild.
                     chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan(0, 1, 0);
-                    chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllFlags;
+                    chain.ChainPolicy.VerificationFlags = X509VerificationFlags.NoFlag;
                     bool chainIsValid = chain.Build((X509Certificate2)certificate);
                     if (!chainIsValid) {
                         isOk = false;
@@ -167,6 +167,7 @@ namespace MGPatcherClient.Core
                     req.Method = "HEAD";
                     HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
                     file_size = resp.ContentLength;
+                    resp.Close();
                 }
                 catch { }
 
@@ -178,10 +179,17 @@ namespace MGPatcherClient.Core
                         callback(LanguageControll.language.DownloadingFile + "[" + MGUtils.HumanReadableSizeFormat(file_size) + "/" + MGUtils.HumanReadableSizeFormat((long)(file_size * downloadFile.progress)) + "] ", downloadFile.progress);
                         yield return null;
                     }
+                    if (!string.IsNullOrEmpty(downloadFile.error))
+                    {
+                        MGProgressPatch.instance.ErrorText(downloadFile.error);
+                        downloadFile.Dispose();
+                        yield break;
+                    }
                     if (downloadFile.isDone)
                     {
                         Debug.Log(MGPatcherControllVersion.instance.PATH);
                         File.WriteAllBytes(MGUtils.PathCombine(MGPatcherControllVersion.instance.PATH, Path.GetFileName(urls[urls.Count - 1])), downloadFile.bytes);
+                        downloadFile.Dispose();
                         urls.RemoveAt(urls.Count - 1);
 
                         if (urls.Count == 0)
@@ -194,7 +202,16 @@ namespace MGPatcherClient.Core
                 else
                 {
                     HttpWebRequest request_ = WebRequest.Create(urls[urls.Count - 1]) as HttpWebRequest;
-                    HttpWebResponse response_ = request_.GetResponse() as HttpWebResponse;
+                    HttpWebResponse response_;
+                    try
+                    {
+                        response_ = request_.GetResponse() as HttpWebResponse;
+                    }
+                    catch (Exception ex)
+                    {
+                        MGProgressPatch.instance.ErrorText(ex);
+                        yield break;
+                    }
                     using (Stream inputStream = response_.GetResponseStream())
                     {
                         // OpenWrite does not truncate. A shorter new file written over an older,
