@@ -146,6 +146,7 @@ public class LobbyScreenTests : GameTest
 		PlayerPrefs.SetInt("testerKillZombie", 50);
 		PlayerPrefs.SetInt("testerKillBoss", 1);
 		PlayerPrefs.SetInt("testerKillPVP", 4);
+		PlayerPrefs.SetInt("testerKillPVE", 30);
 		Click("QuestsButton OnPointerClick");
 		Assert.Equal(("Get", "Get", "4/10", "0/1"), (Quest("KillZombie"), Quest("KillBoss"), Quest("KillPvP"), Quest("PurchaseItem")));
 
@@ -155,6 +156,10 @@ public class LobbyScreenTests : GameTest
 		Click("ItemGetScreen Close");
 		Click("Quest_KillBoss Get_click");
 		Assert.Equal((25, "Gems x5"), (Server.GetAccount("tester").User.Base.Gems, TextOf("RewardText1")));
+		QuestItem pve = GameObject.Find("Quest_KillPVE").GetComponent<QuestItem>();
+		(pve.ItemType, pve.idItemReward, pve.QuantityRewad) = (AchievementsScreen.ItemType.Item, 21, 2);
+		Click("Quest_KillPVE Get_click");
+		Assert.Equal((2, 2), (DataManager.Instance.User.UserRoles.First(r => r.Base.RoleId == 21).Attrib.Count, ServerRole("tester", 21).Attrib.Count));
 
 		Click("Quests ViewVideoReward_click");
 		Host.RunSeconds(0.2f);

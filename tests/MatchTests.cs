@@ -363,6 +363,7 @@ public class MatchTests : GameTest
 		Program.Run("click UIPvP Shield_click");
 		Program.Run("click UIPvP FlyCam_click");
 		Program.Run("click UIPvP Stealth_click");
+		foreach (string item in new[] { "Shield", "FlyCam", "Stealth" }) Program.Run("click UIPvP " + item + "_click");
 		UIPvP ui = UIPvP.Instance;
 		Assert.All(new[] { ui.ItemShield, ui.ItemFlyCam, ui.ItemStealth }, i => Assert.Equal(0.35f, i.color.a, 3));
 		Assert.All(DataManager.Instance.ThirdWeaponsSet, r => Assert.Equal(1, r.Attrib.Count));

@@ -261,6 +261,8 @@ public class RoomTests : GameTest
 		int rival = Server.GetAccount(Scenes.SampleRival).User.Id;
 		Assert.Equal(new[] { rival }, Server.GetAccount("tester").Friends);
 		Assert.Contains(DataManager.Instance.User.FriendList, f => f.Base.NickName == Scenes.SampleRival);
+		Rows<LeaderboardEntry>("TopLevel").Single(r => r.nameLabel.text == Scenes.SampleRival).ViewInfo();
+		Assert.True(InfoPlayer.Instance.btnDeleteFriend.activeSelf && !InfoPlayer.Instance.btnAddFriend.activeSelf);
 		Program.Run("click InfoPlayer DeleteFriend_click");
 		Host.RunFrames(3);
 		Assert.Empty(Server.GetAccount("tester").Friends);

@@ -61,7 +61,7 @@ public class InfoPlayer : MonoBehaviour {
 		Shutters.Instance.Show();
 		var objUserFriend=DataManager.Instance.User.FriendList.Where(p=>p.Base.NickName==objUser.Base.NickName).FirstOrDefault();
 		btnAddFriend.SetActive(false);
-		btnDeleteFriend.SetActive(false);
+		btnDeleteFriend.SetActive(objUserFriend!=null && objUser.Base.NickName!=DataManager.Instance.User.Base.NickName);
 		if(objUser.Base.NickName!=DataManager.Instance.User.Base.NickName &&objUserFriend==null)
 		{
 			btnAddFriend.SetActive(true);

@@ -44,6 +44,10 @@ public class ItemShopEntry : MonoBehaviour
                 {
                     Shop.Instance.UnEquip.SetActive(true);
                 }
+                else
+                {
+                    Shop.Instance.UnEquip.SetActive(false);
+                }
             }
             else
             {

@@ -27,6 +27,7 @@ public class NetControl:PhotonController
     {
         base.OnConnect();
         Debug.Log("connect OK");
+        ConnectLost = false;
 
         SendZonesList();                
     }
@@ -39,6 +40,7 @@ public class NetControl:PhotonController
     {
         base.OnDisconnect(statusCode);
         Debug.Log("WorldmapNet mat ket noi " + statusCode.ToString());
+        Connected = false;
         if(!ConnectLost)
         {
 			ConnectLost = true;
@@ -209,7 +211,7 @@ public class NetControl:PhotonController
                     DataManager.Instance.RoomNameInvite = roomName;
                     if (MainMenu.Instance)
                     {
-                        var flag = DataManager.Instance.UserListLock.Any(s => userInvite.Contains(s));
+                        var flag = DataManager.Instance.UserListLock.Any(s => userInvite == s);
                         if (!flag && !ConfirmDialogueScreen.Instance.InviteShowing)
                         {
                             var text = string.Format("<color=green> {0} </color> invite to room <color=yellow> {1} </color>", userInvite, roomName);
@@ -342,12 +344,14 @@ public class NetControl:PhotonController
                         if (ret == -1)
                         {
                             Debug.Log("User not exist");
-                            ResoureManager.Instance.ShowMsgTextFLy("User not exist !", MainMenu.Instance.gameObject.transform.parent, 80);
+                            if (MainMenu.Instance)
+                                ResoureManager.Instance.ShowMsgTextFLy("User not exist !", MainMenu.Instance.gameObject.transform.parent, 80);
                         }
                         if (ret == -2)
                         {
                             Debug.Log("Friend exist !");
-                            ResoureManager.Instance.ShowMsgTextFLy("Friend exist !", MainMenu.Instance.gameObject.transform.parent, 80);
+                            if (MainMenu.Instance)
+                                ResoureManager.Instance.ShowMsgTextFLy("Friend exist !", MainMenu.Instance.gameObject.transform.parent, 80);
                         }
 
                     }

@@ -151,6 +151,12 @@ public class QuestItem : MonoBehaviour
                 ItemGetScreen.Instance.ItemList.Add(ResoureManager.Instance.ItemGem);
                 ItemGetScreen.Instance.Show();
             }
+            if (ItemType == AchievementsScreen.ItemType.Item || ItemType == AchievementsScreen.ItemType.Weapon)
+            {
+                // Granted as the shop grants a bought item: QuantityRewad units, or days for a weapon.
+                itemShopData itemShop = ItemShopDatabase.Instance.ListShop.Find(p => p.ID == idItemReward);
+                DataManager.Instance.BuyItem(new itemShopData { ID = idItemReward, WeaponElemGroup = itemShop.WeaponElemGroup, NumDay = QuantityRewad }, false, true);
+            }
             Debug.Log("get quest");
         }
 

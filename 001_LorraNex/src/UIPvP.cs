@@ -229,7 +229,7 @@ public class UIPvP : MonoBehaviour
             return;
         }
 
-        if (itemShield != null)
+        if (itemShield != null && !bActiveShieldItem)
         {
             bActiveShieldItem = true;
             ItemShield.color = new Color(1f, 1f, 1f, 0.35f);
@@ -251,7 +251,7 @@ public class UIPvP : MonoBehaviour
             return;
         }
 
-        if (itemFlyCam != null)
+        if (itemFlyCam != null && !bActiveFlyCamItem)
         {
             bActiveFlyCamItem = true;
             ItemFlyCam.color = new Color(1f, 1f, 1f, 0.35f);
@@ -282,7 +282,7 @@ public class UIPvP : MonoBehaviour
             return;
         }
 
-        if (itemStealth != null)
+        if (itemStealth != null && !bActiveStealthItem)
         {
             // Marking the item used, dimming it and consuming a unit are the only effects here.
             bActiveStealthItem = true;

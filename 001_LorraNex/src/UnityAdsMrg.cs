@@ -16,7 +16,11 @@ public class UnityAdsMrg : MonoBehaviour
     {
         Instance = this;
         string gameId = null;
+        #if UNITY_IOS
+        gameId = iosGameId;
+        #else
         gameId = androidGameId;
+        #endif
 
         // Initialization is skipped on platforms that do not support ads.
         if (Advertisement.isSupported)
@@ -94,9 +98,11 @@ public class UnityAdsMrg : MonoBehaviour
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
+                DataManager.Instance.ViewingVideoReward = false;
                 break;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
+                DataManager.Instance.ViewingVideoReward = false;
                 break;
         }
     }
