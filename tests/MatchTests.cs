@@ -202,7 +202,7 @@ public class MatchTests : GameTest
 		Assert.True(Host.RunUntil(() => boss == null, 5));
 	}
 
-	/// <summary>The climber casts its skill first (its distance is still 0); the end of its attack animation (an animation event, called here) lets it crawl and hop.</summary>
+	/// <summary>The climber casts its skill first (its distance is still 0); the end of its attack animation (an animation event, called here) lets it crawl and hop: one hop, though it outlasts the 1 s attack timer.</summary>
 	[Fact]
 	public void ClimberCastsItsSkillCrawlsHopsAndHurts()
 	{
@@ -220,13 +220,40 @@ public class MatchTests : GameTest
 		Host.RunFrames(3);
 		Assert.NotEqual(start, climber.transform.position);
 		me.transform.position = climber.transform.position + new Vector3(0, -0.5f, 8);
+		climber.jumpTime = 3;
 		Assert.True(Host.RunUntil(() => climber.hopping, 3));
-		Assert.True(Host.RunUntil(() => me.HealthGet < 100, 3));
+		float top = 0;
+		Assert.True(Host.RunUntil(() => { top = System.Math.Max(top, climber.transform.position.y); return me.HealthGet < 100; }, 6));
+		Assert.InRange(top, 3f, 3.5f);
 		Assert.Equal(80, me.HealthGet);
+		climber.BombDmg(PhotonNetwork.player.ID);
+		Assert.Equal(199, climber.Health);
 		climber.BombDmg(PhotonNetwork.player.ID, 299);
 		climber.BombDmgLong(PhotonNetwork.player.ID);
 		Assert.Equal(zombieAI.eState.Die, climber.State);
 		Assert.Equal(1, Gp.CountKill);
+	}
+
+	/// <summary>Monsters wired with the legacy Animation (the climber without a hidden timer) play their clips on.</summary>
+	[Fact]
+	public void LegacyAnimationClipsPlayOn()
+	{
+		Enter(Scenes.BossArena);
+		Spawned();
+		BossHide boss = Object.FindObjectOfType<BossHide>();
+		ClimberAI climber = Object.FindObjectOfType<ClimberAI>();
+		boss.animator = climber.animator = null;
+		boss.Anim = boss.gameObject.AddComponent<Animation>();
+		climber.Anim = climber.gameObject.AddComponent<Animation>();
+		boss.IdleAnim = boss.WalkAnim = climber.WalkAnim = "Walk";
+		climber.AttackAnim = "Attack";
+		climber.HidenTime = null;
+		Host.RunSeconds(0.5f);
+		Assert.InRange(boss.Anim["Walk"].time, 0.3f, 0.7f);
+		Assert.True(Host.RunUntil(() => climber.Anim.IsPlaying("Attack"), 3));
+		climber.SkillFinish();
+		Host.RunSeconds(0.5f);
+		Assert.InRange(climber.Anim["Walk"].time, 0.3f, 0.7f);
 	}
 
 	[Fact]

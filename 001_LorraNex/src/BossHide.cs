@@ -221,9 +221,12 @@ public class BossHide : Photon.MonoBehaviour
                 }
                 else
                 {
-                    Anim.Rewind();
-                    Anim[IdleAnim].speed = 1;
-                    Anim.Play(IdleAnim);
+                    if (!Anim.IsPlaying(IdleAnim))
+                    {
+                        Anim.Rewind();
+                        Anim[IdleAnim].speed = 1;
+                        Anim.Play(IdleAnim);
+                    }
                 }
                 break;
             case zombieAI.eState.run:
@@ -234,9 +237,12 @@ public class BossHide : Photon.MonoBehaviour
                 }
                 else
                 {
-                    Anim.Rewind();
-                    Anim[WalkAnim].speed = 1;
-                    Anim.Play(WalkAnim);
+                    if (!Anim.IsPlaying(WalkAnim))
+                    {
+                        Anim.Rewind();
+                        Anim[WalkAnim].speed = 1;
+                        Anim.Play(WalkAnim);
+                    }
                 }
                 break;
             case zombieAI.eState.HitBody:
@@ -280,9 +286,12 @@ public class BossHide : Photon.MonoBehaviour
                             }
                         }
                     }
-                    Anim.Rewind();
-                    Anim[AttackAnim].speed = 1;
-                    Anim.Play(AttackAnim);
+                    if (!Anim.IsPlaying(AttackAnim))
+                    {
+                        Anim.Rewind();
+                        Anim[AttackAnim].speed = 1;
+                        Anim.Play(AttackAnim);
+                    }
                 }
                 break;
             case zombieAI.eState.attack2:
@@ -322,9 +331,12 @@ public class BossHide : Photon.MonoBehaviour
                             }
                         }
                     }
-                    Anim.Rewind();
-                    Anim[AttackAnim].speed = 1;
-                    Anim.Play(AttackAnim);
+                    if (!Anim.IsPlaying(AttackAnim))
+                    {
+                        Anim.Rewind();
+                        Anim[AttackAnim].speed = 1;
+                        Anim.Play(AttackAnim);
+                    }
                 }
 
                 break;
@@ -379,9 +391,12 @@ public class BossHide : Photon.MonoBehaviour
                             StartCoroutine(DestroyCharacter(3));
                         }
                     }
-                    Anim.Rewind();
-                    Anim[DieAnim].speed = 1;
-                    Anim.Play(DieAnim);
+                    if (!Anim.IsPlaying(DieAnim))
+                    {
+                        Anim.Rewind();
+                        Anim[DieAnim].speed = 1;
+                        Anim.Play(DieAnim);
+                    }
                 }
                 break;
 
@@ -489,12 +504,12 @@ public class BossHide : Photon.MonoBehaviour
         if (HidenTime)
         {
             HidenTime.Show(true, 3);
-            if (HiddenListControl)
+        }
+        if (HiddenListControl)
+        {
+            foreach (var item in HiddenListControl.Hiddens)
             {
-                foreach (var item in HiddenListControl.Hiddens)
-                {
-                    item.Show(true, 3);
-                }
+                item.Show(true, 3);
             }
         }
         if (Health <= 0)

@@ -226,12 +226,12 @@ public class ClimberAI : Photon.MonoBehaviour
         if (HidenTime)
         {
             HidenTime.Show(true, 3);
-            if (HiddenListControl)
+        }
+        if (HiddenListControl)
+        {
+            foreach (Timed time in HiddenListControl.Hiddens)
             {
-                foreach (Timed time in HiddenListControl.Hiddens)
-                {
-                    time.Show(true, 3);
-                }
+                time.Show(true, 3);
             }
         }
 
@@ -466,9 +466,12 @@ public class ClimberAI : Photon.MonoBehaviour
                 }
                 else
                 {
-                    Anim.Rewind();
-                    Anim[IdleAnim].speed = 1;
-                    Anim.Play(IdleAnim);
+                    if (!Anim.IsPlaying(IdleAnim))
+                    {
+                        Anim.Rewind();
+                        Anim[IdleAnim].speed = 1;
+                        Anim.Play(IdleAnim);
+                    }
                 }
 
                 break;
@@ -480,9 +483,12 @@ public class ClimberAI : Photon.MonoBehaviour
                 }
                 else
                 {
-                    Anim.Rewind();
-                    Anim[WalkAnim].speed = 1;
-                    Anim.Play(WalkAnim);
+                    if (!Anim.IsPlaying(WalkAnim))
+                    {
+                        Anim.Rewind();
+                        Anim[WalkAnim].speed = 1;
+                        Anim.Play(WalkAnim);
+                    }
                 }
 
                 break;
@@ -498,7 +504,10 @@ public class ClimberAI : Photon.MonoBehaviour
                     animator.SetInteger("Anim", (int)State);
                     if (!animator.GetCurrentAnimatorStateInfo(0).IsTag("Attack"))
                     {
-                        HidenTime.Show(true, 3);
+                        if (HidenTime)
+                        {
+                            HidenTime.Show(true, 3);
+                        }
                         if (HiddenListControl)
                         {
                             foreach (Timed time in HiddenListControl.Hiddens)
@@ -515,7 +524,10 @@ public class ClimberAI : Photon.MonoBehaviour
                     if (Helper.CurAnimation(Anim) != AttackAnim)
                     {
                         Debug.Log("Show ");
-                        HidenTime.Show(true, 3);
+                        if (HidenTime)
+                        {
+                            HidenTime.Show(true, 3);
+                        }
                         if (HiddenListControl)
                         {
                             foreach (Timed time in HiddenListControl.Hiddens)
@@ -524,9 +536,12 @@ public class ClimberAI : Photon.MonoBehaviour
                             }
                         }
                     }
-                    Anim.Rewind();
-                    Anim[AttackAnim].speed = 1;
-                    Anim.Play(AttackAnim);
+                    if (!Anim.IsPlaying(AttackAnim))
+                    {
+                        Anim.Rewind();
+                        Anim[AttackAnim].speed = 1;
+                        Anim.Play(AttackAnim);
+                    }
                 }
                 break;
             case zombieAI.eState.attack2:
@@ -536,7 +551,10 @@ public class ClimberAI : Photon.MonoBehaviour
                     animator.SetInteger("Anim", (int)State);
                     if (!animator.GetCurrentAnimatorStateInfo(0).IsTag("Attack"))
                     {
-                        HidenTime.Show(true, 10);
+                        if (HidenTime)
+                        {
+                            HidenTime.Show(true, 10);
+                        }
                         if (HiddenListControl)
                         {
                             foreach (Timed time in HiddenListControl.Hiddens)
@@ -551,7 +569,10 @@ public class ClimberAI : Photon.MonoBehaviour
                     if (Helper.CurAnimation(Anim) != AttackAnim)
                     {
                         Debug.Log("Show ");
-                        HidenTime.Show(true, 10);
+                        if (HidenTime)
+                        {
+                            HidenTime.Show(true, 10);
+                        }
                         if (HiddenListControl)
                         {
                             foreach (Timed time in HiddenListControl.Hiddens)
@@ -560,9 +581,12 @@ public class ClimberAI : Photon.MonoBehaviour
                             }
                         }
                     }
-                    Anim.Rewind();
-                    Anim[AttackAnim].speed = 1;
-                    Anim.Play(AttackAnim);
+                    if (!Anim.IsPlaying(AttackAnim))
+                    {
+                        Anim.Rewind();
+                        Anim[AttackAnim].speed = 1;
+                        Anim.Play(AttackAnim);
+                    }
                 }
 
                 break;
@@ -589,7 +613,10 @@ public class ClimberAI : Photon.MonoBehaviour
                     if (Helper.CurAnimation(Anim) != DieAnim)
                     {
                         Debug.Log("DieAnim ");
-                        HidenTime.Show(true, 3);
+                        if (HidenTime)
+                        {
+                            HidenTime.Show(true, 3);
+                        }
                         if (HiddenListControl)
                         {
                             foreach (Timed time in HiddenListControl.Hiddens)
@@ -602,9 +629,12 @@ public class ClimberAI : Photon.MonoBehaviour
                             StartCoroutine(DestroyCharacter(3));
                         }
                     }
-                    Anim.Rewind();
-                    Anim[DieAnim].speed = 1;
-                    Anim.Play(DieAnim);
+                    if (!Anim.IsPlaying(DieAnim))
+                    {
+                        Anim.Rewind();
+                        Anim[DieAnim].speed = 1;
+                        Anim.Play(DieAnim);
+                    }
                 }   
                 break;
         }
@@ -707,7 +737,7 @@ public class ClimberAI : Photon.MonoBehaviour
                 wandering = false;
                 floor = false;
                 wall = false;
-                transform.LookAt(new Vector3(0, target.position.y, 0));
+                transform.LookAt(target.position);
                 DoHop(jumpTime);
 
             }
@@ -722,7 +752,7 @@ public class ClimberAI : Photon.MonoBehaviour
 
     IEnumerator Hop(Vector3 dest, float time)
     {
-        if (hopping && State == zombieAI.eState.Die)
+        if (hopping || State == zombieAI.eState.Die)
         {
             yield break;
         }
@@ -754,7 +784,7 @@ public class ClimberAI : Photon.MonoBehaviour
                 Debug.Log("jump end");
                 if (accurateJump == true || accurateJump == false && dist <= damageRange)
                 {
-                    if (Vector3.Distance(transform.position, target.position) <= damageRange)
+                    if (target != null && Vector3.Distance(transform.position, target.position) <= damageRange)
                     {
                         if (target.GetComponent<PlayerNetwork>())
                         {

@@ -94,9 +94,8 @@ public class Helper : MonoBehaviour {
     {
 
 
-        // A fresh System.Random per call is time-seeded, so calls in quick succession can give the
-        // same split.
-        System.Random random = new System.Random();
+        // One shared generator, so calls in quick succession give different splits.
+        System.Random random = rand;
         int[] parts = new int[divisions];
         while (number > 0)
         {

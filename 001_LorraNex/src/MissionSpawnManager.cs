@@ -296,6 +296,7 @@ public class MissionSpawnManager : MonoBehaviour
         }
         ListMobs.RemoveAll(r => r == null);
         ListAlly.RemoveAll(r => r == null);
+        ListMobsTime.RemoveAll(r => r == null);
         if (ListMobs.Count > 0)
         {
             var PlayersAI = ListMobs.Where(p=>p.GetComponent<TacticalAI.BaseScript>()!=null).ToList();

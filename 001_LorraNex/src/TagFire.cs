@@ -12,7 +12,7 @@ public class TagFire : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (gameObject.tag == "Counter" || gameObject.tag == "Teror" && !tagOn)
+		if ((gameObject.tag == "Counter" || gameObject.tag == "Teror") && !tagOn)
 		{
 			timer -= Time.deltaTime;
 			if (timer < 0) {
