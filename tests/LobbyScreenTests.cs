@@ -139,6 +139,24 @@ public class LobbyScreenTests : GameTest
 		Assert.True(Host.RunUntil(() => Scene(scene), 10));
 	}
 
+	[Theory]
+	[InlineData("BossButton OnPointerClick|BossMgr Start_Mission", 1)]
+	[InlineData("PvEButton OnPointerClick|PvEMap Start_Mission", 1)]
+	[InlineData("MissionsButton OnPointerClick|Stage1 Stage_click|MissionInfo Play_click", 2)]
+	public void AMapWhoseBundleFailsToDownloadIsNotLoaded(string clicks, int requests)
+	{
+		Account("veteran").User.Base.Level = 3;
+		Account("veteran").User.Base.MissionUnlock = 6;
+		ReadyLobby("veteran");
+		using WebServer empty = new WebServer(Data);
+		Caching.CleanCache();
+		DataManager.Instance.ServerAddress = new System.Uri(empty.Url).Authority;
+		foreach (string c in clicks.Split('|')) Click(c);
+		Assert.False(Host.RunUntil(() => !Scene(Scenes.Lobby), 10));
+		Assert.Equal(requests, empty.Requests.Count);
+		Assert.False(Shown("LoadingScreen"));
+	}
+
 	[Fact]
 	public void DailyQuestsCountGiveTheirRewardOnceAndResetNextDay()
 	{

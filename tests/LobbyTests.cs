@@ -87,6 +87,15 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
+	public void APackThatFailsToDownloadIsSkippedAndTheLoginGoesOn()
+	{
+		Host.LoadScene(Scenes.Login);
+		DataManager.Instance.listPack.Add(new PackBundle { Name = "Missing", Version = 1 });
+		Assert.True(Host.RunUntil(() => LoginPanel.Instance != null && LoginPanel.Instance.mLoginPanel.activeSelf, 60));
+		Assert.Contains("GET /LegendOfGun/Missing.android.unity3d", Web.Requests);
+	}
+
+	[Fact]
 	public void OtherVersionSendsThePlayerToTheStore()
 	{
 		Host.LoadScene(Scenes.Login);
@@ -210,7 +219,8 @@ public class LoginRuleTests : HostTest
 {
 	[Theory]
 	[InlineData("ann.lee-1@mail.co.uk", true)]
-	[InlineData("ann@mail.info", false)]
+	[InlineData("ann@mail.info", true)]
+	[InlineData("ann@mail.c", false)]
 	public void ValidateEmail(string email, bool valid) => Assert.Equal(valid, new GameObject("x").AddComponent<LoginPanel>().ValidateEmail(email));
 
 	[Theory]

@@ -112,6 +112,24 @@ public class RoomTests : GameTest
 		Assert.True(CreateRoom.Instance.gameObject.activeSelf);
 	}
 
+	/// <summary>The room list's refresh reconnects slowly (the server's answers held 4 s): the room made meanwhile is still found.</summary>
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void RandomAndByNameJoinWaitForASlowRefresh(bool byName)
+	{
+		ToLobby();
+		foreach (var r in Photon.Rooms.ToList()) Photon.RemoveRoom(r.Name);
+		ToRoomList();
+		Photon.AddRoom("Late", 10, 1, Scenes.RoomProps("PvP_Dust", "TDM"));
+		if (byName) JoinByName("Late"); else Program.Run("click RoomListSearch JoinRandomRoom");
+		foreach (bool c in new[] { false, true, false }) Assert.True(Host.RunUntil(() => PhotonNetwork.connected == c, 5));
+		PhotonNetwork.isMessageQueueRunning = false;
+		Host.RunSeconds(4);
+		PhotonNetwork.isMessageQueueRunning = true;
+		Assert.True(Host.RunUntil(() => Scene("PvP_Dust"), 15));
+	}
+
 	[Fact]
 	public void JoinByNameJoinsTheRoomAndLoadsItsMap()
 	{

@@ -84,7 +84,7 @@ public class ConquestBossMgr : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
-            yield return null;
+            yield break;
         }
         DataManager.Instance.AssetBunldeCached = www.assetBundle;
         www.Dispose();

@@ -19,6 +19,11 @@ public class ItemShopDatabase : MonoBehaviour {
 		WWW www = new WWW(url);
 
 		yield return www;
+		if (!string.IsNullOrEmpty(www.error))
+		{
+			Debug.Log(www.error);
+			yield break;
+		}
 
 		string content = www.text;
 

@@ -54,7 +54,8 @@ public class LoadingScene : Photon.MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
-            yield return null;
+            gameObject.SetActive(false);
+            yield break;
         }
         DataManager.Instance.AssetBunldeCached = www.assetBundle;
         www.Dispose();

@@ -113,7 +113,7 @@ public class LoginPanel : MonoBehaviour
     public bool ValidateEmail(string email)
     {
 
-        Regex reg = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+        Regex reg = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         Match match = reg.Match(email);
         if (match.Success)
             return true;
@@ -126,6 +126,12 @@ public class LoginPanel : MonoBehaviour
         string url = "http://" + DataManager.Instance.ServerAddress + "/LegendOfGun/versionClient.txt";
         WWW www = new WWW(url);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log(www.error);
+            LorraNex.ConfirmDialogueScreen.Instance.Show("Cannot connect to server , please check your network and try again !", true, false, "OK", "", null, "");
+            yield break;
+        }
         var version = www.text.Trim();
         if (version != VersionClient)
         {
@@ -187,7 +193,8 @@ public class LoginPanel : MonoBehaviour
 
         }
         AssetBundle myLoadedAssetBundle = www.assetBundle;
-        myLoadedAssetBundle.Unload(true);
+        if (myLoadedAssetBundle != null)
+            myLoadedAssetBundle.Unload(true);
         www.Dispose();
         www.Dispose();
       

@@ -133,7 +133,7 @@ public class PVEMap : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
-            yield return null;
+            yield break;
         }
         DataManager.Instance.AssetBunldeCached = www.assetBundle;
         www.Dispose();

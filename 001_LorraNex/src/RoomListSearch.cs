@@ -214,7 +214,10 @@ public class RoomListSearch : Photon.MonoBehaviour {
 		}
 		yield return new WaitForSeconds(0.75f);
 		StartCoroutine(RefreshRooms(false));
-		yield return new WaitForSeconds(3);
+		while(refreshingRooms)
+		{
+			yield return null;
+		}
 		if (availableRooms.Length <= 0) {
 			Loading.Instance.Close();
 			ConfirmDialogueScreen.Instance.Show ("No room found !\n\n You want to create room?", true, true, "Create", "Cancel", gameObject, "OpenCreateRoom");
@@ -275,7 +278,11 @@ public class RoomListSearch : Photon.MonoBehaviour {
 		StopAllCoroutines ();
 
 		StartCoroutine(RefreshRooms(false));
-		Invoke ("StartSearchConnectName", 3);
+		while(refreshingRooms)
+		{
+			yield return null;
+		}
+		StartSearchConnectName();
 	}
 
 	private void StartSearchConnectName()
@@ -327,7 +334,8 @@ public class RoomListSearch : Photon.MonoBehaviour {
 		if (!string.IsNullOrEmpty(www.error))
 		{
 			print(www.error); //error catching
-			yield return null;
+			Loading.Instance.Close();
+			yield break;
 		}
 
 		//Cache hoac tai tu server
