@@ -142,7 +142,7 @@ public class LobbyScreenTests : GameTest
 	[Theory]
 	[InlineData("BossButton OnPointerClick|BossMgr Start_Mission", 1)]
 	[InlineData("PvEButton OnPointerClick|PvEMap Start_Mission", 1)]
-	[InlineData("MissionsButton OnPointerClick|Stage1 Stage_click|MissionInfo Play_click", 2)]
+	[InlineData("MissionsButton OnPointerClick|Stage1 Stage_click|MissionInfo Play_click", 1)]
 	public void AMapWhoseBundleFailsToDownloadIsNotLoaded(string clicks, int requests)
 	{
 		Account("veteran").User.Base.Level = 3;

@@ -241,6 +241,18 @@ public class RoomTests : GameTest
 		Assert.True(Host.RunUntil(() => Scene("PvP_Dust"), 10));
 	}
 
+	[Fact]
+	public void StartWithAMapThatFailsToDownloadHidesTheLoadingScreen()
+	{
+		ToWaitRoom();
+		using WebServer empty = new WebServer(Data);
+		Caching.CleanCache();
+		DataManager.Instance.ServerAddress = new System.Uri(empty.Url).Authority;
+		Program.Run("click WaitRoom ActiveSceneGP");
+		Assert.True(Host.RunUntil(() => empty.Requests.Count == 1 && !LoadingScene.Instance.gameObject.activeSelf, 10));
+		Assert.True(Scene(Scenes.Lobby));
+	}
+
 	// ---- job 10: player info and friends ----
 
 	[Fact]

@@ -583,7 +583,7 @@ public class DataManager : MonoBehaviour {
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.error);
-            yield return null;
+            yield break;
         }
         MainMenu.Instance.LoadingScreen.StartLoad(Instance.ListSceneMission[Instance.CurrentMission - 1]);
 
