@@ -165,7 +165,7 @@ public static partial class Scenes
 		(AchievementsScreen.eQuestType.eKillZombie, 50, AchievementsScreen.ItemType.Gold, 500, "Zombie hunter", "Kill 50 zombies"),
 		(AchievementsScreen.eQuestType.eKillBoss, 1, AchievementsScreen.ItemType.Gem, 5, "Boss slayer", "Kill a boss"),
 		(AchievementsScreen.eQuestType.eKillPvP, 10, AchievementsScreen.ItemType.Gold, 300, "Sharpshooter", "Kill 10 players in PvP"),
-		(AchievementsScreen.eQuestType.eKillPVE, 30, AchievementsScreen.ItemType.Gold, 300, "Survivor", "Kill 30 enemies in PvE"),
+		(AchievementsScreen.eQuestType.eKillPVE, 30, AchievementsScreen.ItemType.Item, 2, "Survivor", "Kill 30 enemies in PvE"),
 		(AchievementsScreen.eQuestType.ePlayPvPMatch, 3, AchievementsScreen.ItemType.Gold, 200, "Fighter", "Play 3 PvP matches"),
 		(AchievementsScreen.eQuestType.eWinPvP, 1, AchievementsScreen.ItemType.Gem, 2, "Winner", "Win a PvP match"),
 		(AchievementsScreen.eQuestType.eUnlockNewMission, 1, AchievementsScreen.ItemType.Gold, 200, "Explorer", "Unlock a new mission"),
@@ -187,6 +187,7 @@ public static partial class Scenes
 			item.RequireValue = q.require;
 			item.ItemType = q.reward;
 			item.QuantityRewad = q.amount;
+			item.idItemReward = 21; // an item reward is BulletClips (ShopData.xml id 21)
 			item.TittleString = q.title;
 			item.DescString = q.desc;
 			item.Tittle = Ui<Text>(item.transform, "QuestTitle");

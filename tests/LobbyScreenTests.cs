@@ -140,10 +140,10 @@ public class LobbyScreenTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("BossButton OnPointerClick|BossMgr Start_Mission", 1)]
-	[InlineData("PvEButton OnPointerClick|PvEMap Start_Mission", 1)]
-	[InlineData("MissionsButton OnPointerClick|Stage1 Stage_click|MissionInfo Play_click", 1)]
-	public void AMapWhoseBundleFailsToDownloadIsNotLoaded(string clicks, int requests)
+	[InlineData("BossButton OnPointerClick|BossMgr Start_Mission")]
+	[InlineData("PvEButton OnPointerClick|PvEMap Start_Mission")]
+	[InlineData("MissionsButton OnPointerClick|Stage1 Stage_click|MissionInfo Play_click")]
+	public void AMapWhoseBundleFailsToDownloadIsNotLoaded(string clicks)
 	{
 		Account("veteran").User.Base.Level = 3;
 		Account("veteran").User.Base.MissionUnlock = 6;
@@ -153,7 +153,7 @@ public class LobbyScreenTests : GameTest
 		DataManager.Instance.ServerAddress = new System.Uri(empty.Url).Authority;
 		foreach (string c in clicks.Split('|')) Click(c);
 		Assert.False(Host.RunUntil(() => !Scene(Scenes.Lobby), 10));
-		Assert.Equal(requests, empty.Requests.Count);
+		Assert.Single(empty.Requests);
 		Assert.False(Shown("LoadingScreen"));
 	}
 
@@ -174,8 +174,6 @@ public class LobbyScreenTests : GameTest
 		Click("ItemGetScreen Close");
 		Click("Quest_KillBoss Get_click");
 		Assert.Equal((25, "Gems x5"), (Server.GetAccount("tester").User.Base.Gems, TextOf("RewardText1")));
-		QuestItem pve = GameObject.Find("Quest_KillPVE").GetComponent<QuestItem>();
-		(pve.ItemType, pve.idItemReward, pve.QuantityRewad) = (AchievementsScreen.ItemType.Item, 21, 2);
 		Click("Quest_KillPVE Get_click");
 		Assert.Equal((2, 2), (DataManager.Instance.User.UserRoles.First(r => r.Base.RoleId == 21).Attrib.Count, ServerRole("tester", 21).Attrib.Count));
 

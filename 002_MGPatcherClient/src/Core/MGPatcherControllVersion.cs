@@ -290,8 +290,6 @@ namespace MGPatcherClient.Core
 					vind = i;
 					continue;
 				}
-				if (newVersions.Length == 1)
-					vind = -1;
 			}
 			// "start_version", or a list that does not hold the installed version, makes the whole
 			// server list pending.
