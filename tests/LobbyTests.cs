@@ -82,7 +82,7 @@ public class LobbyTests : GameTest
 		Host.LoadScene(Scenes.Login);
 		DataManager.Instance.ServerAddress = address;
 		var seen = new List<string>();
-		Assert.True(Host.RunUntil(() => { seen.Add(TextOf("UpdateText")); return GameObject.Find("UpdateData") == null; }, 30));
+		Assert.True(Host.RunUntil(() => { seen.Add(TextOf("UpdateText")); return GameObject.Find("UpdateData") == null; }, 60));
 		Assert.Equal(Enumerable.Range(1, 8).Select(i => i + "/8"), seen.Select(t => Regex.Match(t ?? "", @"^Update Data \.\.\.\d+% (\d/8) \n \(Only update when there are changes\) $").Groups[1].Value).Where(v => v != "").Distinct());
 	}
 

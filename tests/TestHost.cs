@@ -15,6 +15,7 @@ public sealed class WebServer : IDisposable
 	public readonly string Root;
 	public readonly string Url;
 	public readonly List<string> Requests = new List<string>();
+	volatile bool closed;
 
 	public WebServer(string root, int fixedPort = 0)
 	{
@@ -33,20 +34,25 @@ public sealed class WebServer : IDisposable
 		{
 			HttpListenerContext c;
 			try { c = listener.GetContext(); } catch { return; }
-			string path = Path.Combine(Root, Uri.UnescapeDataString(c.Request.Url.AbsolutePath).TrimStart('/'));
-			lock (Requests) Requests.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath);
-			if (!File.Exists(path)) c.Response.StatusCode = 404;
-			else
+			try
 			{
-				byte[] data = File.ReadAllBytes(path);
-				c.Response.ContentLength64 = data.Length;
-				if (c.Request.HttpMethod != "HEAD") c.Response.OutputStream.Write(data, 0, data.Length);
+				string path = Path.Combine(Root, Uri.UnescapeDataString(c.Request.Url.AbsolutePath).TrimStart('/'));
+				lock (Requests) Requests.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath);
+				if (!File.Exists(path)) c.Response.StatusCode = 404;
+				else
+				{
+					byte[] data = File.ReadAllBytes(path);
+					c.Response.ContentLength64 = data.Length;
+					if (c.Request.HttpMethod != "HEAD") c.Response.OutputStream.Write(data, 0, data.Length);
+				}
+				c.Response.Close();
 			}
-			c.Response.Close();
+			// A test that ends mid-request closes the listener, which sends the pending response itself.
+			catch (Exception) when (closed) { return; }
 		}
 	}
 
-	public void Dispose() { listener.Close(); }
+	public void Dispose() { closed = true; listener.Close(); }
 }
 
 /// <summary>Shared set-up: a fresh engine, a fresh data folder and the start's scenes.</summary>
