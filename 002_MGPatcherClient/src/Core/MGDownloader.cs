@@ -12,13 +12,11 @@ namespace MGPatcherClient.Core
         public static string DownloadString(string url)
         {
             WebRequest req = WebRequest.Create(url);
-            System.Net.Cache.RequestCachePolicy noCachePolicy;
-            noCachePolicy = new System.Net.Cache.HttpRequestCachePolicy(System.Net.Cache.HttpRequestCacheLevel.NoCacheNoStore);
-            req.CachePolicy = noCachePolicy;
+            req.CachePolicy = new System.Net.Cache.HttpRequestCachePolicy(System.Net.Cache.HttpRequestCacheLevel.NoCacheNoStore);
 
             using (WebResponse resp = req.GetResponse())
-            using (StreamReader bacStr = new StreamReader(resp.GetResponseStream()))
-                return bacStr.ReadToEnd();
+            using (StreamReader reader = new StreamReader(resp.GetResponseStream()))
+                return reader.ReadToEnd();
         }
     }
 }

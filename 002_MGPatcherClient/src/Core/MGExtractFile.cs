@@ -43,7 +43,6 @@ namespace MGPatcherClient.Core
             int writeBlockSize = 4096;
 
             byte[] buffer = new byte[writeBlockSize];
-            float factor = 1.0f / ((long)ze.Size / buffer.Length);
             using (System.IO.FileStream local_file = System.IO.File.Create(filename))
             {
                 StreamUtils.Copy(s, local_file, buffer, (sender, pgs) => { callback(pgs.PercentComplete / 100f); }, TimeSpan.FromMilliseconds(100), null, entry_name, ze.Size);

@@ -149,8 +149,7 @@ namespace MGPatcherClient.Core
                 });
             }
             callback(1.0f, "Done");
-            byte[] result = deltasMS.ToArray();
-            return result;
+            return deltasMS.ToArray();
         }
 
         public static List<FileEntry> GetFolderDifference(string folder1, string folder2, string[] noUsefiles, Action<float, string> callback)
@@ -158,7 +157,7 @@ namespace MGPatcherClient.Core
             string[] old_files = Directory.GetFiles(folder1, "*.*", SearchOption.AllDirectories);
             string[] new_files = Directory.GetFiles(folder2, "*.*", SearchOption.AllDirectories);
 
-            float one_one = 1.0f / (old_files.Length + new_files.Length);
+            float progressPerFile = 1.0f / (old_files.Length + new_files.Length);
 
             FilterRelativePathes(folder1, ref old_files);
             FilterRelativePathes(folder2, ref new_files);
@@ -175,7 +174,7 @@ namespace MGPatcherClient.Core
 
                 process++;
 
-                callback(one_one * process, "Calculate " + sub_item);
+                callback(progressPerFile * process, "Calculate " + sub_item);
             }
 
             foreach (string sub_item in new_files)
@@ -199,7 +198,7 @@ namespace MGPatcherClient.Core
 
                 process++;
 
-                callback(one_one * process, "Calculate " + sub_item);
+                callback(progressPerFile * process, "Calculate " + sub_item);
             }
 
             return result;

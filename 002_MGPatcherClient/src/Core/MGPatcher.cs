@@ -21,11 +21,8 @@ namespace MGPatcherClient.Core
         public static void Patch(List<string> patches, string appFolder, Action<string, float> callback)
         {
             indexPatch = 0;
-            Thread result = new Thread(() => PatchProcess(patches, appFolder, (string status, float progress) =>
-            {
-                callback(status, progress);
-            }));
-			result.Start();
+            Thread patchThread = new Thread(() => PatchProcess(patches, appFolder, callback));
+			patchThread.Start();
         }
 
         private static void PatchProcess(List<string> patches, string appFolder, Action<string, float> callback)
@@ -65,14 +62,14 @@ namespace MGPatcherClient.Core
 
                                 if (entry.entryType == MGFileEntry.FileEntry.EntryType.Removed)
                                 {
-                                    callback(LanguageControll.language.Removing + entry.filename + "...", (float)progres);
+                                    callback(LanguageControll.language.Removing + entry.filename + "...", progres);
                                     if (System.IO.File.Exists(entry_filename))
                                         System.IO.File.Delete(entry_filename);
                                 }
 
                                 if (entry.entryType == MGFileEntry.FileEntry.EntryType.Added)
                                 {
-                                    callback(LanguageControll.language.Add + entry.filename + "...", (float)progres);
+                                    callback(LanguageControll.language.Add + entry.filename + "...", progres);
                                     MGExtractFile.ExtractFile(zf, entry.filename, entry_filename, (progress) =>
                                     {
                                         callback(LanguageControll.language.ExtractFile + entry.filename + "...", progress);
@@ -81,7 +78,7 @@ namespace MGPatcherClient.Core
 
                                 if (entry.entryType == MGFileEntry.FileEntry.EntryType.Modified)
                                 {
-                                    callback(LanguageControll.language.Modifing + entry.filename + "...", (float)progres);
+                                    callback(LanguageControll.language.Modifing + entry.filename + "...", progres);
                                     string old_md5 = MGFileEntry.GetMD5HashFromFile(entry_filename);
                                     if (entry.oldMD5 != old_md5)
                                     {
@@ -108,7 +105,7 @@ namespace MGPatcherClient.Core
                                         return;
                                     }
 
-                                    callback(LanguageControll.language.Modifing + entry.filename + "...", (float)progres);
+                                    callback(LanguageControll.language.Modifing + entry.filename + "...", progres);
                                     System.IO.File.Copy(output_filename, entry_filename, true);
                                     System.IO.File.Delete(output_filename);
                                 }
@@ -116,7 +113,7 @@ namespace MGPatcherClient.Core
                                 if (entry.entryType == MGFileEntry.FileEntry.EntryType.Added
                                     || entry.entryType == MGFileEntry.FileEntry.EntryType.Modified)
                                 {
-                                    callback(LanguageControll.language.Checking + entry.filename + "...", (float)progres);
+                                    callback(LanguageControll.language.Checking + entry.filename + "...", progres);
                                     string new_md5 = MGFileEntry.GetMD5HashFromFile(entry_filename);
                                     if (entry.newMD5 != new_md5)
                                     {
@@ -150,10 +147,7 @@ namespace MGPatcherClient.Core
             }
             patches.RemoveAt(0);
             if (patches.Count != 0)
-                PatchProcess(patches, appFolder, (string status, float progress) =>
-                {
-                    callback(status, progress);
-                });
+                PatchProcess(patches, appFolder, callback);
             else
             {
                 callback(LanguageControll.language.UpdateDone, 1);

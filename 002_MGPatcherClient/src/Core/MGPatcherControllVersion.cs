@@ -146,7 +146,7 @@ namespace MGPatcherClient.Core
 			
 			// Set on ServicePointManager, so this callback applies to every HTTPS request in the
 			// process, not only the patcher's.
-			System.Net.ServicePointManager.ServerCertificateValidationCallback = (System.Net.Security.RemoteCertificateValidationCallback)MyRemoteCertificateValidationCallback;
+			System.Net.ServicePointManager.ServerCertificateValidationCallback = MyRemoteCertificateValidationCallback;
 		}
 		
 		/// <summary>
@@ -282,26 +282,26 @@ namespace MGPatcherClient.Core
 		private void CheckVersion(string versionsString)
 		{
 			string[] newVersions = MGVersionControll.TranscriptVersions(versionsString);
-			int vind = -1;
+			int installedIndex = -1;
 			for(int i = 0; i < newVersions.Length; i++)
 			{
 				if (newVersions[i] == currentVersion)
 				{
-					vind = i;
+					installedIndex = i;
 					continue;
 				}
 			}
 			// "start_version", or a list that does not hold the installed version, makes the whole
 			// server list pending.
-			if (vind != -1 && currentVersion != "start_version")
+			if (installedIndex != -1 && currentVersion != "start_version")
 			{
 				if (newVersions.Length != 0)
-					versions = new string[newVersions.Length - vind - 1];
-				int _vind = 0;
-				for(int i = vind + 1; i < newVersions.Length; i++)
+					versions = new string[newVersions.Length - installedIndex - 1];
+				int pendingIndex = 0;
+				for(int i = installedIndex + 1; i < newVersions.Length; i++)
 				{
-					versions[_vind] = newVersions[i];
-					_vind++;
+					versions[pendingIndex] = newVersions[i];
+					pendingIndex++;
 				}
 			}
 			else

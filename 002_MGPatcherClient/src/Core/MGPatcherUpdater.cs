@@ -201,18 +201,18 @@ namespace MGPatcherClient.Core
                 }
                 else
                 {
-                    HttpWebRequest request_ = WebRequest.Create(urls[urls.Count - 1]) as HttpWebRequest;
-                    HttpWebResponse response_;
+                    HttpWebRequest request = WebRequest.Create(urls[urls.Count - 1]) as HttpWebRequest;
+                    HttpWebResponse response;
                     try
                     {
-                        response_ = request_.GetResponse() as HttpWebResponse;
+                        response = request.GetResponse() as HttpWebResponse;
                     }
                     catch (Exception ex)
                     {
                         MGProgressPatch.instance.ErrorText(ex);
                         yield break;
                     }
-                    using (Stream inputStream = response_.GetResponseStream())
+                    using (Stream inputStream = response.GetResponseStream())
                     {
                         // OpenWrite does not truncate. A shorter new file written over an older,
                         // longer one keeps the old tail.
@@ -241,7 +241,7 @@ namespace MGPatcherClient.Core
                                 // The URL is removed only when the stream ends and the status is
                                 // 200. Otherwise the same URL is requested again on the next outer
                                 // pass.
-                                if (bytesRead == 0 && (int)response_.StatusCode == 200)
+                                if (bytesRead == 0 && response.StatusCode == HttpStatusCode.OK)
                                 {
                                     urls.RemoveAt(urls.Count - 1);
                                 }

@@ -26,8 +26,8 @@ namespace MGPatcherClient.Core
             if (bytes > 0)
                 order = Convert.ToInt32(Math.Floor(Math.Log(bytes, 1024)));
 
-            double num = Math.Round(bytes / Math.Pow(1024, order), 2);
-            return String.Format("{0:#.00}", num) + " " + sizeSufix[order];
+            double size = Math.Round(bytes / Math.Pow(1024, order), 2);
+            return String.Format("{0:#.00}", size) + " " + sizeSufix[order];
         }
     }
 }

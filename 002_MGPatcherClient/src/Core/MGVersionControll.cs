@@ -12,17 +12,17 @@ namespace MGPatcherClient.Core
         public static string CreateVersionFile(string patchFolder, string[] versions)
         {
             StreamWriter writer = new StreamWriter(MGUtils.PathCombine(patchFolder, "version"));
-            string _versions = "";
+            string joined = "";
             int index = 1;
             foreach (string version in versions)
             {
                 if (index >= versions.Length)
-                    _versions += version;
+                    joined += version;
                 else
-                    _versions += version + "&";
+                    joined += version + "&";
                 ++index;
             }
-            writer.Write(_versions);
+            writer.Write(joined);
             writer.Close();
             return MGUtils.PathCombine(patchFolder, "version");
         }
@@ -38,20 +38,20 @@ namespace MGPatcherClient.Core
         /// </summary>
         public static string LoadVersionFromFile(string path)
         {
-            string _v = "";
+            string version = "";
             if (File.Exists(path))
             {
                 StreamReader reader = new StreamReader(path);
-                _v = reader.ReadToEnd();
+                version = reader.ReadToEnd();
                 reader.Close();
-                if (_v == "")
-                    _v = "start_version";
+                if (version == "")
+                    version = "start_version";
             }
             else
             {
-                _v = "start_version";
+                version = "start_version";
             }
-            return _v;
+            return version;
         }
 
         public static void SaveVersionToFile(string path, string version)
