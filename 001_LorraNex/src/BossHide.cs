@@ -109,7 +109,7 @@ public class BossHide : Photon.MonoBehaviour
     void ActiveSkill(int id)
     {
         Debug.Log("active skill " + id);
-        GameObject a = Instantiate(SkillPrefab, PosSkill.position, Quaternion.identity) as GameObject;
+        Instantiate(SkillPrefab, PosSkill.position, Quaternion.identity);
     }
 
     public NavMeshAgent Agent;
@@ -550,16 +550,16 @@ public class BossHide : Photon.MonoBehaviour
             {
                 if (bodyPart == 0)
                 {
-                    return (int)tempPlayerWeapons.totalWeapons[weaponIndex].headDamage / shotgunNumberOfPellets;
+                    return tempPlayerWeapons.totalWeapons[weaponIndex].headDamage / shotgunNumberOfPellets;
                 }
                 else
                 {
-                    return (int)tempPlayerWeapons.totalWeapons[weaponIndex].torsoDamage / shotgunNumberOfPellets;
+                    return tempPlayerWeapons.totalWeapons[weaponIndex].torsoDamage / shotgunNumberOfPellets;
                 }
             }
             else
             {
-                return (int)tempPlayerWeapons.totalWeapons[weaponIndex].limbsDamage / shotgunNumberOfPellets;
+                return tempPlayerWeapons.totalWeapons[weaponIndex].limbsDamage / shotgunNumberOfPellets;
             }
         }
         else

@@ -19,7 +19,7 @@ public class ChatPanel : MonoBehaviour
 
 	public void InsertChat(string content, int avatar)
 	{
-		GameObject go = Instantiate(ItemChatPrefab) as GameObject;
+		GameObject go = Instantiate(ItemChatPrefab);
 		go.transform.SetParent(Container);
 		go.transform.localScale = Vector3.one;
 		go.transform.localPosition = Vector3.zero;

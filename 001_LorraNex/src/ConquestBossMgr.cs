@@ -77,7 +77,6 @@ public class ConquestBossMgr : MonoBehaviour
         WWW www = WWW.LoadFromCacheOrDownload("http://" + DataManager.Instance.ServerAddress + "/LegendOfGun/" + Pack.Name + ".android.unity3d", Pack.Version);
         while (!www.isDone)
         {
-            var m_CurrentValue = www.progress * 100;
             yield return null;
         }
         yield return www;

@@ -574,7 +574,6 @@ public class DataManager : MonoBehaviour {
         WWW www = WWW.LoadFromCacheOrDownload("http://" + ServerAddress + "/LegendOfGun/" + Pack.Name + ".android.unity3d", Pack.Version);
         while (!www.isDone)
         {
-            float m_CurrentValue = www.progress * 100;
             yield return null;
         }
         yield return www;

@@ -50,7 +50,7 @@ public class FriendPanel : MonoBehaviour
 		List<UserGameGun> friends = DataManager.Instance.User.FriendList;
 		for(int i = 0; i < friends.Count; i++)
 		{
-			GameObject go = Instantiate(EntryPrefab) as GameObject;
+			GameObject go = Instantiate(EntryPrefab);
 			go.transform.SetParent(Container);
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = Vector3.zero;

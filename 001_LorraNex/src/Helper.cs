@@ -94,12 +94,10 @@ public class Helper : MonoBehaviour {
     {
 
 
-        // One shared generator, so calls in quick succession give different splits.
-        System.Random random = rand;
         int[] parts = new int[divisions];
         while (number > 0)
         {
-            parts[random.Next(divisions)]++;
+            parts[rand.Next(divisions)]++;
             number--;
         }
         return parts;
@@ -187,13 +185,11 @@ public class Helper : MonoBehaviour {
 
     public static string[] GetArrayString(string input, string[] separatingChars)
     {
-        string[] words = input.Split(separatingChars, System.StringSplitOptions.RemoveEmptyEntries);
-        return words;
+        return input.Split(separatingChars, System.StringSplitOptions.RemoveEmptyEntries);
     }
     public static string[] GetArrayString(string input, char split = ';')
     {
-        string[] words = input.Split(split);
-        return words;
+        return input.Split(split);
     }
 
     /// <summary>
@@ -223,8 +219,7 @@ public class Helper : MonoBehaviour {
 
     public static string[] Split(string str, char[] chars)
     {
-        string[] words = str.Split(chars);
-        return words;
+        return str.Split(chars);
     }
 
 

@@ -6,7 +6,7 @@ public class HitBoxZombie : MonoBehaviour {
 	public enum BodyPart{Head, Torso, Limbs};
 	public BodyPart bodyPart;
 	
-	private Vector3 cameraRelative;
+	private Vector3 localHitPos;
 
 	public Transform parent;
 
@@ -18,14 +18,14 @@ public class HitBoxZombie : MonoBehaviour {
 
 	public void Damage(int[] values, Vector3 hitPos)
 	{
-		cameraRelative = parent.InverseTransformPoint(hitPos);
+		localHitPos = parent.InverseTransformPoint(hitPos);
 
 
 
-		if(cameraRelative.x > -0.14f && cameraRelative.x < 0.14f)
+		if(localHitPos.x > -0.14f && localHitPos.x < 0.14f)
 		{
 			
-			if(cameraRelative.z > 0)
+			if(localHitPos.z > 0)
 			{
 				values[2] = 1;
 			}
@@ -36,11 +36,11 @@ public class HitBoxZombie : MonoBehaviour {
 		}
 		else
 		{
-			if(cameraRelative.x < -0.14f)
+			if(localHitPos.x < -0.14f)
 			{
 				values[2] = 3;
 			}
-			if(cameraRelative.x > 0.14f)
+			if(localHitPos.x > 0.14f)
 			{
 				values[2] = 4;
 			}

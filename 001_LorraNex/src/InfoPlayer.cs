@@ -152,9 +152,9 @@ public class InfoPlayer : MonoBehaviour {
 		if(UserRoles.Count>0)
 		{
 			int idGunFavorite;
-			var user1=user.UserRoles.Where(p=>p.Base.ElemID==1&&p.Base.Slot>=1).FirstOrDefault();
-			if(user1!=null)
-				idGunFavorite=user1.Base.RoleId;
+			var mainWeapon=user.UserRoles.Where(p=>p.Base.ElemID==1&&p.Base.Slot>=1).FirstOrDefault();
+			if(mainWeapon!=null)
+				idGunFavorite=mainWeapon.Base.RoleId;
 			else
 			{
 				idGunFavorite=5;

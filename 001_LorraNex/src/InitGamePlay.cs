@@ -14,13 +14,13 @@ public class InitGamePlay : MonoBehaviour {
 		// instantiate room controller
 		Transform welcomeCamera = referencePoints.Find("WelcomeCamera");
 
-		GameObject rcObject = (GameObject) Instantiate(roomControllerPrefab, welcomeCamera.position, welcomeCamera.rotation);
+		GameObject rcObject = Instantiate(roomControllerPrefab, welcomeCamera.position, welcomeCamera.rotation);
 		RoomController rc = rcObject.GetComponent<RoomController>();
 		
 		Transform hegrenadesParent = referencePoints.Find("Hegrenades");
 		foreach(Transform grenadeRef in hegrenadesParent)
 		{
-			GameObject gsObj = (GameObject) Instantiate(GrenadeSpotPrefab, grenadeRef.position, grenadeRef.rotation);
+			GameObject gsObj = Instantiate(GrenadeSpotPrefab, grenadeRef.position, grenadeRef.rotation);
 			GrenadeSpot gs = gsObj.GetComponent<GrenadeSpot>();
 			gs.rc = rc;
 			gs.thisT = gsObj.transform;

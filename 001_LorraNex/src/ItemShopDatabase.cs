@@ -49,8 +49,8 @@ public class ItemShopDatabase : MonoBehaviour {
 			data.WeaponElemGroup=int.Parse(node.SelectSingleNode("WeaponElementGroup").InnerText);
 			ListShop.Add(data);
 			Debug.Log("PriceType "+data.PriceType);
-			var temp=Helper.GetArrayString(data.DateTimeStop,'/');
-			foreach (var item in temp) {
+			var dateParts=Helper.GetArrayString(data.DateTimeStop,'/');
+			foreach (var item in dateParts) {
 				Debug.Log("time "+item);
 			}
 			Debug.Log(System.DateTime.Now.ToString("yyyy/MM/dd hh:mm:ss"));

@@ -247,14 +247,14 @@ public class ItemShopEntry : MonoBehaviour
         Shop.Instance.ItemSelectOld = this;
         Shop.Instance.SelectedID = Item.ID;
         // Hides every preview so only the one whose ID matches this item stays visible.
-        foreach (ItemWeapon _shopweapon in LorraNex.MainMenu.Instance.ListWeapon)
+        foreach (ItemWeapon shopWeapon in LorraNex.MainMenu.Instance.ListWeapon)
         {
-            _shopweapon.gameObject.SetActive(false);
+            shopWeapon.gameObject.SetActive(false);
         }
-        ItemWeapon _sweapon = LorraNex.MainMenu.Instance.ListWeapon.Where(p => p.ID == Item.ID).FirstOrDefault();
-        if (_sweapon)
+        ItemWeapon selectedWeapon = LorraNex.MainMenu.Instance.ListWeapon.Where(p => p.ID == Item.ID).FirstOrDefault();
+        if (selectedWeapon)
         {
-            _sweapon.gameObject.SetActive(true);
+            selectedWeapon.gameObject.SetActive(true);
         }
         InfoWeapon.Instance.Close();
         ItemInfo.Instance.Close();

@@ -59,7 +59,7 @@ public class LeaderboardsScreen : MonoBehaviour
 		Helper.DestroyAllChild(container);
 		for(int i = 0; i < users.Count; i++)
 		{
-			GameObject go = Instantiate(EntryPrefab) as GameObject;
+			GameObject go = Instantiate(EntryPrefab);
 			go.transform.SetParent(container);
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = Vector3.zero;

@@ -47,7 +47,6 @@ public class LoadingScene : Photon.MonoBehaviour
         var www=WWW.LoadFromCacheOrDownload("http://" + DataManager.Instance.ServerAddress + "/LegendOfGun/" + Pack.Name + ".android.unity3d",Pack.Version);
         while (!www.isDone)
         {
-            float m_CurrentValue = www.progress * 100;
             yield return null;
         }
         yield return www;
@@ -73,12 +72,10 @@ public class LoadingScene : Photon.MonoBehaviour
             
             yield return null;
         }
-        float perc = 0.5f;
         if (!WaitAllPlayer)
         {
             async.allowSceneActivation = true;
         }
-        perc = Mathf.Lerp(perc, 1.0f, 0.05f);
         TextLoad.text = "Loading Complete !";
         slider.value = 1;
         if (WaitAllPlayer && !SendFinish)

@@ -55,8 +55,8 @@ public class MissionSpawnManager : MonoBehaviour
     {
         PhotonNetwork.room.IsOpen = false;
         yield return new WaitForSeconds(2f);
-        int irankview = UnityEngine.Random.Range(1,3);
-        if (irankview == 2)
+        int adRoll = UnityEngine.Random.Range(1,3);
+        if (adRoll == 2)
         {
             UnityAdsMrg.Instance.ShowAds();
         }
@@ -150,10 +150,9 @@ public class MissionSpawnManager : MonoBehaviour
     }
     void CheckStar()
     {
-        DateTime timeEnd = System.DateTime.Now;
-        TimeSpan timeRemaining = System.DateTime.Now - GamePlayControler.Instance.TimeStart;
-        Completed.minutes = timeRemaining.Minutes;
-        Completed.seconds = timeRemaining.Seconds;
+        TimeSpan timeTaken = System.DateTime.Now - GamePlayControler.Instance.TimeStart;
+        Completed.minutes = timeTaken.Minutes;
+        Completed.seconds = timeTaken.Seconds;
         Debug.Log(string.Format("time {0}:{1}", Completed.minutes, Completed.seconds));
         Completed.textTimeScore.text = string.Format("{0:D2}:{1:D2}", Completed.minutes, Completed.seconds);
         GamePlayControler.Instance.Star = 1;
@@ -220,18 +219,18 @@ public class MissionSpawnManager : MonoBehaviour
         }
     }
     bool MobsTimeDieAll() {
-        int acount = 0;
+        int timedSpawns = 0;
         if (ListWave.Count > 0)
         {
             foreach (var RoleSpawn in ListWave[0].ListSpawn)
             {
                 if (RoleSpawn.timeSpawn > 0)
                 {
-                    acount++;
+                    timedSpawns++;
                 }
             }
         }
-        if (acount == 0 && ListMobsTime.Count <= 0)
+        if (timedSpawns == 0 && ListMobsTime.Count <= 0)
         {
             return true;
         }

@@ -211,8 +211,8 @@ public class NetControl:PhotonController
                     DataManager.Instance.RoomNameInvite = roomName;
                     if (MainMenu.Instance)
                     {
-                        var flag = DataManager.Instance.UserListLock.Any(s => userInvite == s);
-                        if (!flag && !ConfirmDialogueScreen.Instance.InviteShowing)
+                        var inviterBlocked = DataManager.Instance.UserListLock.Any(s => userInvite == s);
+                        if (!inviterBlocked && !ConfirmDialogueScreen.Instance.InviteShowing)
                         {
                             var text = string.Format("<color=green> {0} </color> invite to room <color=yellow> {1} </color>", userInvite, roomName);
 
@@ -503,20 +503,20 @@ public class NetControl:PhotonController
             var bytes = val as byte[];
             if (bytes != null)
             {
-                var inch = (byte[])response[(byte)ParameterCode.Data];
+                var data = (byte[])response[(byte)ParameterCode.Data];
 
                 ///Lấy toàn bộ dữ liệu user tương ứng với id nhận được từ login
-                DataManager.Instance.User = Serialization.Load<UserGameGun>(inch, true);
+                DataManager.Instance.User = Serialization.Load<UserGameGun>(data, true);
                 Debug.Log("xml misssionload " +  DataManager.Instance.User.MissionXml); 
                 DataManager.Instance.User.MissionXml = (string)response[(byte)ParameterCode.Content];
                 Debug.Log("name "+ DataManager.Instance.User.Base.NickName);
                 Debug.Log("xml misssionload loaded " + DataManager.Instance.User.MissionXml);
                 Debug.Log("count item " + DataManager.Instance.User.UserRoles.Count);
-                inch = (byte[])response[(byte)ParameterCode.List];
-                UserGameGun[] itemsArray = Serialization.LoadArray<UserGameGun>(inch, true);
-                if (itemsArray != null)
+                data = (byte[])response[(byte)ParameterCode.List];
+                UserGameGun[] friends = Serialization.LoadArray<UserGameGun>(data, true);
+                if (friends != null)
                 {
-                    DataManager.Instance.User.FriendList = itemsArray.ToList();
+                    DataManager.Instance.User.FriendList = friends.ToList();
                     this.Connected = true;
                    
                    
@@ -604,8 +604,7 @@ public class NetControl:PhotonController
     {
         var dico = new Dictionary<byte, object>();
         dico.Add((byte)ParameterCode.SignIn, 2);
-        string XCTid = idXCT.ToString();
-        dico.Add((byte)ParameterCode.Email, XCTid);
+        dico.Add((byte)ParameterCode.Email, idXCT.ToString());
         dico.Add((byte)ParameterCode.Password, "no");
         SendOperation((byte)OperationCode.SignInXCT, dico, true);
     }

@@ -125,7 +125,6 @@ public class PVEMap : MonoBehaviour
         WWW www = WWW.LoadFromCacheOrDownload("http://" + DataManager.Instance.ServerAddress + "/LegendOfGun/" + Pack.Name + ".android.unity3d", Pack.Version);
         while (!www.isDone)
         {
-            float m_CurrentValue = www.progress * 100;
             yield return null;
         }
         // Wait for download to complete

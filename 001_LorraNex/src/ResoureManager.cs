@@ -51,7 +51,7 @@ public class ResoureManager : MonoBehaviour
 
     public GameObject ShowMsgTextFLy(string msgText, Transform parent, int fontSize = -1)
     {
-        GameObject msgObj = GameObject.Instantiate(MsgTextPrefab) as GameObject;
+        GameObject msgObj = GameObject.Instantiate(MsgTextPrefab);
         msgObj.transform.parent = parent;
         msgObj.transform.localPosition = new Vector3(0, 150, 0);
         msgObj.transform.localScale = Vector3.one;

@@ -62,7 +62,7 @@ public class RoomListSearch : Photon.MonoBehaviour {
 				if ((string) availableRooms [i].customProperties ["SpecMode"] != "OPEN") {
 					RoomInfo rinfo = availableRooms [i];
 
-					GameObject go = Instantiate (PrefabRoomEntry) as GameObject;
+					GameObject go = Instantiate (PrefabRoomEntry);
 					go.transform.SetParent (container);
 					go.transform.localScale = Vector3.one;
 					go.transform.localPosition = Vector3.zero;

@@ -117,7 +117,7 @@ public class Shop : MonoBehaviour {
 		ItemSelect = null;
 		foreach(itemShopData p in result)
 		{
-			GameObject go = Instantiate (ItemPrefab) as GameObject;
+			GameObject go = Instantiate (ItemPrefab);
 			go.transform.SetParent (container);
 			go.transform.localScale = Vector3.one;
 			go.transform.localPosition = Vector3.zero;

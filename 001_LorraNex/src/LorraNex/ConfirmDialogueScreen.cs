@@ -118,9 +118,9 @@ namespace LorraNex{
 
 		public void OKClick()
 		{
-			// The bool cast uses Unity's null check, so a destroyed target skips the callback.
+			// Unity's null check counts a destroyed target as null, so it skips the callback.
 			// Close still runs either way.
-			if((bool)GoCallBack)
+			if(GoCallBack)
 			{
 				GoCallBack.SendMessage(MethodCallback);
 			}
