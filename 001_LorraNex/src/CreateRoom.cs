@@ -295,7 +295,7 @@ public class CreateRoom : MonoBehaviour
     public void CreateGunFight() {
         Debug.Log("CreateGunFight");
         // int.Parse throws if the bet screen's round or reward text is not a whole number.
-        RoomListSearch.Instance.CalloinCreateRoom(TxtNameRoom.text, RoomListSearch.Instance.availableMaps[indexMap - 1].mapName,
+        RoomListSearch.Instance.CallJoinCreateRoom(TxtNameRoom.text, RoomListSearch.Instance.availableMaps[indexMap - 1].mapName,
             playerLimits[indexPlayerLimit - 1], gameModes[indexGameModes - 1],
             specRoom[indexSpecRoom - 1], 600, gameModes[indexGameModes - 1] == "Gunfight" ? TxtGunName.text : "No", int.Parse(BetSetup.Instance.TxtRound.text), int.Parse(BetSetup.Instance.TxtGoldReward.text)
         );

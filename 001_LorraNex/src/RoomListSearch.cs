@@ -44,7 +44,7 @@ public class RoomListSearch : Photon.MonoBehaviour {
 
 	void Start() {
 		Instance = this;
-		((HorizontalOrVerticalLayoutGroup) vertical).spacing = (float) spacing;
+		vertical.spacing = spacing;
 		PhotonNetwork.BackgroundTimeout = 45;
 		StartCoroutine(RefreshRooms(false));
 
@@ -290,10 +290,10 @@ public class RoomListSearch : Photon.MonoBehaviour {
 		for(int i= 0;i< availableRooms.Length;i++)
 			if(availableRooms [i].Name == NameRoomJoin && availableRooms [i].IsOpen)
 			{
-				int round1 = availableRooms [i].customProperties ["WeaponName"] != null ? (int)availableRooms [i].customProperties ["Rounds"] : -1;
-				int gold1 = availableRooms [i].customProperties ["WeaponName"] != null ? (int)availableRooms [i].customProperties ["Gold"] : -1;
+				int roundGunfight = availableRooms [i].customProperties ["WeaponName"] != null ? (int)availableRooms [i].customProperties ["Rounds"] : -1;
+				int goldGunfight = availableRooms [i].customProperties ["WeaponName"] != null ? (int)availableRooms [i].customProperties ["Gold"] : -1;
 				StartCoroutine (JoinCreateRoom(NameRoomJoin,  (string) availableRooms[i].customProperties["MapName"],  availableRooms[i].maxPlayers, (string) availableRooms[i].customProperties ["GameMode"],  (string)availableRooms [i].customProperties ["SpecMode"], (float)availableRooms [i].customProperties ["RoundDuration"]
-					, availableRooms [i].customProperties ["WeaponName"] != null ? (string)availableRooms [i].customProperties ["WeaponName"] : "No",round1,gold1));
+					, availableRooms [i].customProperties ["WeaponName"] != null ? (string)availableRooms [i].customProperties ["WeaponName"] : "No",roundGunfight,goldGunfight));
 				Loading.Instance.Close();
 				return;
 			}
@@ -347,7 +347,7 @@ public class RoomListSearch : Photon.MonoBehaviour {
 		www.Dispose();
 	}
 
-	public void CalloinCreateRoom(string newRoomName, string newMapName, int newMaxPlayers, string newGameMode, string newSpecMode, float roundDuration,string weaponName, int roundGunFight, int goldGunfight)
+	public void CallJoinCreateRoom(string newRoomName, string newMapName, int newMaxPlayers, string newGameMode, string newSpecMode, float roundDuration,string weaponName, int roundGunFight, int goldGunfight)
 	{
 		StartCoroutine (JoinCreateRoom (newRoomName, newMapName, newMaxPlayers, newGameMode, newSpecMode, roundDuration,weaponName,roundGunFight, goldGunfight));
 	}

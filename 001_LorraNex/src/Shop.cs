@@ -42,7 +42,7 @@ public class Shop : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Instance = this;
-		((HorizontalOrVerticalLayoutGroup) vertical).spacing = (float) spacing;
+		vertical.spacing = spacing;
 		rightWindowTransition.InitialiseAlphaTransition ();
 		gameObject.SetActive (false);
 		System.DateTime fdate = System.DateTime.Now.AddDays(30);

@@ -258,16 +258,16 @@ public class UIPvP : MonoBehaviour
             DataManager.Instance.UseItem(itemFlyCam.Base.RoleId, 1);
 
             // A unit forward vector scaled by 100 gives a launch velocity of magnitude 100.
-            var speed = GameSettings.rc.ourPlayer.playerWeapons.playerCamera.forward * 100;
+            var velocity = GameSettings.rc.ourPlayer.playerWeapons.playerCamera.forward * 100;
 
             // Photon passes this array to the spawned object, which reads it by index. Keep the
             // order: team, name, velocity, "no", 50.
-            object[] o = new object[]
-                { GameSettings.rc.ourPlayer.playerTeam, PhotonNetwork.playerName, speed, "no", 50  };
+            object[] instantiationData = new object[]
+                { GameSettings.rc.ourPlayer.playerTeam, PhotonNetwork.playerName, velocity, "no", 50  };
 
             // PhotonNetwork.Instantiate spawns the prefab on every client, looked up by name in a
             // Resources folder.
-            GameObject rocket = PhotonNetwork.Instantiate(ResoureManager.Instance.RocketPrefab.name, GameSettings.rc.ourPlayer.posSkill.transform.position, GameSettings.rc.ourPlayer.transform.rotation, 0, o);
+            PhotonNetwork.Instantiate(ResoureManager.Instance.RocketPrefab.name, GameSettings.rc.ourPlayer.posSkill.transform.position, GameSettings.rc.ourPlayer.transform.rotation, 0, instantiationData);
         }
     }
 

@@ -49,11 +49,11 @@ public class WeaponSway : MonoBehaviour
             inputY = -maxAmount;
         }
 
-        Vector3 tof = new Vector3(def.x + inputX, def.y + inputY, def.z);
+        Vector3 targetPosition = new Vector3(def.x + inputX, def.y + inputY, def.z);
 
         // At 60 fps the factor is about 0.016 × 3 ≈ 0.05, so the weapon covers roughly 5% of the
         // remaining gap each frame.
-        transform.localPosition = Vector3.Lerp(transform.localPosition, tof, Time.deltaTime * Smooth);
+        transform.localPosition = Vector3.Lerp(transform.localPosition, targetPosition, Time.deltaTime * Smooth);
 
         //Rotation
         float tiltAroundZ = Input.GetAxis("Mouse X") * tiltAngle;

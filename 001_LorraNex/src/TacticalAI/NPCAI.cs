@@ -39,8 +39,6 @@ namespace TacticalAI
         }
         public  Vector3 RandomNavSphere(Vector3 origin, float dist, int layermask)
         {
-            bool stater = false;
-            Vector3 resultPoints = Vector3.zero;
             Vector3 randDirection = Random.insideUnitSphere * dist;
             randDirection += origin;
 
@@ -50,10 +48,9 @@ namespace TacticalAI
             NavMeshPath navPath = new NavMeshPath();
 
             Debug.Log("new target");
-            stater = Agent.CalculatePath(navHit.position, navPath);
-            Debug.Log("duong dan " + stater);
-            resultPoints = navHit.position;
-            return resultPoints;
+            bool pathFound = Agent.CalculatePath(navHit.position, navPath);
+            Debug.Log("duong dan " + pathFound);
+            return navHit.position;
 
         }
         public void Damage(int dmg)
@@ -184,10 +181,9 @@ namespace TacticalAI
         {
             if (State == _stateNPC.idle)
             {
-                var Mobs = Physics.OverlapSphere(transform.position, 5);
-                var Mobs2 = Mobs.Where(p => p.GetComponent<zombieAI>()).ToList();
-                var all = Mobs2.Count;
-                if (all > 0)
+                var nearby = Physics.OverlapSphere(transform.position, 5);
+                var zombies = nearby.Where(p => p.GetComponent<zombieAI>()).ToList();
+                if (zombies.Count > 0)
                 {
                     PosFlee = RandomNavSphere(RandomPointCenter.transform.position, RadiusFlee, -1);
                     timeRun = Time.time;
@@ -201,7 +197,7 @@ namespace TacticalAI
                 
              
 
-                var diff = Vector3.Project(Agent.desiredVelocity, transform.forward).magnitude;
+                var forwardSpeed = Vector3.Project(Agent.desiredVelocity, transform.forward).magnitude;
                 if (Vector3.Distance(transform.position, PosFlee) > 0.5f)
                 {
                     State = _stateNPC.run;
@@ -210,7 +206,7 @@ namespace TacticalAI
                     State = _stateNPC.idle;
                 }
 
-                if (Time.time - timeRun > 1f && diff < 0.001f)
+                if (Time.time - timeRun > 1f && forwardSpeed < 0.001f)
                 {
                     State = _stateNPC.idle;
                     Agent.Stop();
