@@ -73,7 +73,7 @@ public class BetSetup : MonoBehaviour
 
     public void NextGold()
     {
-        int temp = indexGold;
+        int previousIndexGold = indexGold;
         indexGold++;
         if (indexGold > GOldList.Length)
         {
@@ -83,7 +83,7 @@ public class BetSetup : MonoBehaviour
         Debug.Log("gold  " + DataManager.Instance.User.Base.Gold);
         if (GOldList[indexGold - 1] > DataManager.Instance.User.Base.Gold)
         {
-            indexGold = temp;
+            indexGold = previousIndexGold;
             ResoureManager.Instance.ShowMsgTextFLy("You are not enoguht Gold!", transform, -1);
             return;
         }

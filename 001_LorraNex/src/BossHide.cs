@@ -136,8 +136,8 @@ public class BossHide : Photon.MonoBehaviour
         Vector3 randDirection = UnityEngine.Random.insideUnitSphere * dist;
         randDirection += origin;
         NavMeshHit navHit;
-        bool isokie = NavMesh.SamplePosition(randDirection, out navHit, dist, layermask);
-        Debug.Log("exit path " + isokie);
+        bool found = NavMesh.SamplePosition(randDirection, out navHit, dist, layermask);
+        Debug.Log("exit path " + found);
         return navHit.position;
     }
 
@@ -178,8 +178,8 @@ public class BossHide : Photon.MonoBehaviour
         }
         if (State == zombieAI.eState.run)
         {
-            float signedV = Vector3.Project(Agent.desiredVelocity, transform.forward).magnitude;
-            if (signedV < 0.001f)
+            float forwardSpeed = Vector3.Project(Agent.desiredVelocity, transform.forward).magnitude;
+            if (forwardSpeed < 0.001f)
             {
                 State = zombieAI.eState.idle;
                 Agent.Stop();

@@ -221,8 +221,8 @@ public class ClimberAI : Photon.MonoBehaviour
                 }
             }
         }
-        int getDMG = GetDMG(value[0], value[1]);
-        Health -= getDMG;
+        int damage = GetDMG(value[0], value[1]);
+        Health -= damage;
         if (HidenTime)
         {
             HidenTime.Show(true, 3);
@@ -676,8 +676,7 @@ public class ClimberAI : Photon.MonoBehaviour
     {
         if (!hopping && SkillPos!=null && target != null)
         {
-            float chancebool = Random.Range(0, 3);
-            Vector3 source = transform.position;
+            float chance = Random.Range(0, 3);
             Vector3 diff = target.GetComponent<TacticalAI.TargetScript>().targetObjectTransform.position - posHead.position;
             Ray mRay = new Ray(transform.position, diff);
             RaycastHit mHit;
@@ -686,7 +685,7 @@ public class ClimberAI : Photon.MonoBehaviour
             {
                 Debug.Log("see " + mHit.collider.gameObject.name);
             }
-            if (!Physics.Linecast(transform.position,target.position, walkingLayers) && chancebool < 5 && dist <= attackSkillRange && !SkillActive)
+            if (!Physics.Linecast(transform.position,target.position, walkingLayers) && chance < 5 && dist <= attackSkillRange && !SkillActive)
             {
                         Debug.Log("spider  attack kill");
                         transform.LookAt(target.position);
@@ -694,7 +693,7 @@ public class ClimberAI : Photon.MonoBehaviour
                         State = zombieAI.eState.attack2;
                         Vector3 pos = Vector3.zero;
                         object[] value = new object[5] { 0, PhotonNetwork.playerName, pos, target.name,50};
-                        GameObject go = PhotonNetwork.Instantiate(EffectSkilPrefab.name, SkillPos.transform.position,
+                        PhotonNetwork.Instantiate(EffectSkilPrefab.name, SkillPos.transform.position,
                               EffectSkilPrefab.transform.rotation,0, value);
                     
             }
@@ -721,8 +720,7 @@ public class ClimberAI : Photon.MonoBehaviour
         {
 
             //Check if the target is close enough and the chance is made
-            float chancebool = Random.Range(0, 101);
-            Vector3 source = transform.position;
+            float chance = Random.Range(0, 101);
             Vector3 diff = target.GetComponent<TacticalAI.TargetScript>().targetObjectTransform.position - posHead.position;
             Ray mRay = new Ray(transform.position, diff);
             RaycastHit mHit;
@@ -731,7 +729,7 @@ public class ClimberAI : Photon.MonoBehaviour
             {
                 Debug.Log("see " + mHit.collider.gameObject.name);
             }
-            if (!Physics.Linecast(transform.position, target.position, walkingLayers) && chancebool <= attackChance && dist <= attackRange)
+            if (!Physics.Linecast(transform.position, target.position, walkingLayers) && chance <= attackChance && dist <= attackRange)
             {
                 Debug.Log("spider can attack jump");
                 wandering = false;

@@ -65,9 +65,9 @@ public class ConquestBossMgr : MonoBehaviour
         roomOptions.isVisible = false;
         roomOptions.maxPlayers = 4;
         roomOptions.customRoomProperties = CustomPropsMap;
-        int _r = UnityEngine.Random.Range(1, 20);
-        _r = 1;
-        PhotonNetwork.JoinOrCreateRoom(BossName.text + "missionBoss" + _r, roomOptions, null);
+        int roomNumber = UnityEngine.Random.Range(1, 20);
+        roomNumber = 1;
+        PhotonNetwork.JoinOrCreateRoom(BossName.text + "missionBoss" + roomNumber, roomOptions, null);
     }
     IEnumerator LoadSceneCache(string sceneName)
     {

@@ -22,10 +22,10 @@ public class CrossHairSearch : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector2 temp = RectTransformUtility.WorldToScreenPoint(Cam, Target.position);
+        Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(Cam, Target.position);
         // Subtracting half the canvas size turns a screen point into an offset from the canvas
         // centre. This assumes the canvas fills the screen at a scale of 1 and the anchor is
         // centred.
-        RectTranform.anchoredPosition = temp - CanvasTranform.sizeDelta / 2;
+        RectTranform.anchoredPosition = screenPoint - CanvasTranform.sizeDelta / 2;
     }
 }

@@ -134,8 +134,8 @@ public class DataManager : MonoBehaviour {
 	public bool LoginFB;
 	public int CheckRoleExist(int idRole)
 	{
-		int RangeCharacter = 1000+idRole;
-		var Role = User.UserRoles.Where (p => p.Base.RoleId ==RangeCharacter).FirstOrDefault();	
+		int characterRoleId = 1000+idRole;
+		var Role = User.UserRoles.Where (p => p.Base.RoleId ==characterRoleId).FirstOrDefault();	
 
 		if (idRole==0) {
 			return 0;
@@ -185,7 +185,6 @@ public class DataManager : MonoBehaviour {
         TextTranslate = new DictionaryText("English");
         Debug.Log(TextTranslate.TextXmlInfoDict["Son_Flash_End"].content);
         string txtDesc = TextTranslate.TextXmlInfoDict["ItemDesc"+19].content;
-        string[] txtArray = Helper.GetArrayString(txtDesc, '\n');
 
         string[] separators = { "\n", "/n" };
         string[] txt = txtDesc.Split(separators, StringSplitOptions.RemoveEmptyEntries);

@@ -45,14 +45,13 @@ public class DriverAttach : MonoBehaviour {
     float MaxSpeed;
     void AIDriver()
     {
-        if ((DriverObj)) {
+        if (DriverObj) {
       
-            if ((TurretControl.CurrentTargetTransform))
+            if (TurretControl.CurrentTargetTransform)
             {
                 Vector3 dirPlayer = TurretControl.CurrentTargetTransform.position - transform.position;
                 
                 float angle = Vector3.Angle( transform.forward, dirPlayer);
-                float distance = dirPlayer.magnitude;
 
                 if (Mathf.Abs(angle)<90)
                 {
@@ -97,7 +96,7 @@ public class DriverAttach : MonoBehaviour {
 
             }
          
-                if ((DriverObj.GetComponent<zombieAI>()) && DriverObj.GetComponent<zombieAI>().Health < 30 && TurretControl.CurrentTargetTransform)
+                if (DriverObj.GetComponent<zombieAI>() && DriverObj.GetComponent<zombieAI>().Health < 30 && TurretControl.CurrentTargetTransform)
                 {
                     Vector3 dirPlayer = TurretControl.CurrentTargetTransform.position - transform.position;
                     float distance = dirPlayer.magnitude;

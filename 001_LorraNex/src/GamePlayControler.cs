@@ -226,7 +226,7 @@ public class GamePlayControler : Photon.MonoBehaviour
             }
         }
 
-        int gunEnlight = 0;
+        int missionGunId = 0;
         if (MissionSpawnManager.Instance != null)
         {
             // A mission's health replaces the default of 100 set in Start.
@@ -236,17 +236,17 @@ public class GamePlayControler : Photon.MonoBehaviour
             // A nonzero GunMission forces that primary weapon over the equipped one.
             if (MissionSpawnManager.Instance.GunMission != 0)
             {
-                gunEnlight = MissionSpawnManager.Instance.GunMission;
+                missionGunId = MissionSpawnManager.Instance.GunMission;
             }
             if (MissionSpawnManager.Instance.IDMission == 15)
             {
             }
 
-            if (gunEnlight != 0)
+            if (missionGunId != 0)
             {
                 for (int i = 0; i < ourPlayer.playerWeapons.primaryWeapons.Count; i++)
                 {
-                    if (ourPlayer.playerWeapons.primaryWeapons[i].ID == gunEnlight)
+                    if (ourPlayer.playerWeapons.primaryWeapons[i].ID == missionGunId)
                     {
                         ourPlayer.playerWeapons.selectedPrimary = i;
                     }
@@ -378,14 +378,14 @@ public class GamePlayControler : Photon.MonoBehaviour
         MissionSpawnManager.Instance.WaitForRespawn = false;
     }
 
-    public void SpawnPlayer(Transform spawnPontTmp)
+    public void SpawnPlayer(Transform spawnPoint)
     {
         int avatar = DataManager.Instance.User.Base.Avatar;
         // The prefab name is "Player" plus the avatar number, e.g. avatar 3 loads "Player3" from
         // Resources.
-        GameObject playerOb = PhotonNetwork.Instantiate("Player" + avatar, spawnPontTmp.position, Quaternion.identity, 0);
+        GameObject playerOb = PhotonNetwork.Instantiate("Player" + avatar, spawnPoint.position, Quaternion.identity, 0);
         ourPlayer = playerOb.GetComponent<PlayerNetwork>();
-        ourPlayer.transform.rotation = spawnPontTmp.rotation;
+        ourPlayer.transform.rotation = spawnPoint.rotation;
 
         ourPlayerGO = playerOb;
 
@@ -529,15 +529,15 @@ public class GamePlayControler : Photon.MonoBehaviour
 
     //checkdistance have mode driver
     public void UpDraft() {
-        Vector3 targetVerticalPositon = ourPlayerGO.transform.position;
-        Vector3 ppPositionVertical = PosShowPlayer.position;
+        Vector3 playerFlatPosition = ourPlayerGO.transform.position;
+        Vector3 showPointFlatPosition = PosShowPlayer.position;
 
-        targetVerticalPositon.y = 0;
-        ppPositionVertical.y = 0;
+        playerFlatPosition.y = 0;
+        showPointFlatPosition.y = 0;
         Debug.Log("up craft");
         // The distance is measured flat, with heights zeroed, so only horizontal distance under 3
         // units opens the intro.
-        if (Vector3.Distance(targetVerticalPositon, ppPositionVertical) < 3) {
+        if (Vector3.Distance(playerFlatPosition, showPointFlatPosition) < 3) {
         
             ShowIntroPlayyer(true);
         
