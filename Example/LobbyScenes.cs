@@ -97,7 +97,7 @@ public static partial class Scenes
 		data.ServerAddress = Address;
 		data.CountryDetect = "";
 		data.UserListLock = new List<string>();
-		data.ListSceneMission = Enumerable.Range(1, 20).Select(i => i <= 10 ? "Mission_City" : "Mission_Factory").ToList();
+		data.ListSceneMission = Enumerable.Range(1, 20).Select(i => i <= 10 ? MissionCity : MissionFactory).ToList();
 		go.AddComponent<ItemShopDatabase>();
 
 		ResoureManager res = go.AddComponent<ResoureManager>();

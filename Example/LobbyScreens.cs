@@ -132,7 +132,7 @@ public static partial class Scenes
 		pve.BackgroundMap = Ui<Image>(ui, "PvEPicture");
 		pve.MapNames = new List<string> { "Forest", "Lab" };
 		pve.MapDescs = new List<string> { "PvEDesc_Forest", "PvEDesc_Lab" };
-		pve.SceneName = new List<string> { "PvE_Forest", "PvE_Lab" };
+		pve.SceneName = new List<string> { PvEForest, PvELab };
 		pve.MapSprites = new List<Sprite> { new Sprite("PvEForest"), new Sprite("PvELab") };
 		Btn(ui, "PvEBack", "<", pve.BackModeBtn);
 		Btn(ui, "PvENext", ">", pve.NextModeBtn);
@@ -150,7 +150,7 @@ public static partial class Scenes
 		boss.BackgroundBoss = Ui<Image>(ui, "BossPicture");
 		boss.BossNames = new List<string> { "Tyrant", "Colossus" };
 		boss.BossDescs = new List<string> { "BossDesc_Tyrant", "BossDesc_Colossus" };
-		boss.MapName = new List<string> { "Boss_Arena", "Boss_Tower" };
+		boss.MapName = new List<string> { BossArena, BossTower };
 		boss.BossSprites = new List<Sprite> { new Sprite("BossTyrant"), new Sprite("BossColossus") };
 		Btn(ui, "BossBack", "<", boss.BackModeBtn);
 		Btn(ui, "BossNext", ">", boss.NextModeBtn);

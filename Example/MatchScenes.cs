@@ -446,7 +446,7 @@ static class MatchScenes
 	{
 		Floor();
 		UIGamePlay ui = Hud(false);
-		var (gp, msm) = Match(0, ui, new Vector3(0, 0, 0), new Vector3(0, 0, 3));
+		var (_, msm) = Match(0, ui, new Vector3(0, 0, 0), new Vector3(0, 0, 3));
 		msm.IsBossMode = true;
 		msm.EnemyWander = true;
 		GameObject spawns = Root("MobSpawns");
@@ -462,7 +462,7 @@ static class MatchScenes
 	{
 		Floor();
 		UIGamePlay ui = Hud(false);
-		var (gp, msm) = Match(0, ui, new Vector3(0, 0, 0));
+		var (_, msm) = Match(0, ui, new Vector3(0, 0, 0));
 		msm.IsBossMode = true;
 
 		GameObject boss = Root("Boss", new Vector3(0, 0, 25));

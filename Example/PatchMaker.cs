@@ -9,12 +9,12 @@ using MGPatcherClient.Core;
 
 public static class PatchMaker
 {
-	public static int Run(string[] a)
+	public static int Run(string[] args)
 	{
-		if (a[0] == "version")
-			Console.WriteLine(MGVersionControll.CreateVersionFile(a[1], a[2..]));
+		if (args[0] == "version")
+			Console.WriteLine(MGVersionControll.CreateVersionFile(args[1], args[2..]));
 		else
-			Make(a[0], a[1], a[2]);
+			Make(args[0], args[1], args[2]);
 		return 0;
 	}
 

@@ -36,9 +36,9 @@ public static partial class Scenes
 	public static void AddSampleData(string address)
 	{
 		PhotonServer photon = PhotonServer.Find(address, 5055);
-		photon.AddRoom("Port Full", 2, 2, RoomProps("PvP_Port", "TDM"));
-		photon.AddRoom("Dust Bomb", 10, 3, RoomProps("PvP_Dust", "NORMAL"));
-		Hashtable gf = RoomProps("PvP_Port", "Gunfight");
+		photon.AddRoom("Port Full", 2, 2, RoomProps(PvPPort, "TDM"));
+		photon.AddRoom("Dust Bomb", 10, 3, RoomProps(PvPDust, "NORMAL"));
+		Hashtable gf = RoomProps(PvPPort, "Gunfight");
 		gf["WeaponName"] = "AK47"; gf["Rounds"] = 5; gf["Gold"] = 4000;
 		photon.AddRoom("Port Gunfight", 2, 1, gf);
 		// A rich player to sign in as (rival@mail.com, "secret") for the Gunfight bets, who has finished missions 1-5
@@ -93,9 +93,9 @@ public static partial class Scenes
 		list.container = Ui<RectTransform>(list.transform, "RoomList");
 		list.vertical = list.container.gameObject.AddComponent<VerticalLayoutGroup>();
 		list.spacing = 10;
-		list.availableMapsBomb = new[] { PvPMap("PvP_Dust", "Dust"), PvPMap("PvP_Port", "Port") };
-		list.availableMapsDM = new[] { PvPMap("PvP_Port", "Port"), PvPMap("PvP_Dust", "Dust") };
-		list.availableMapsGF = new[] { PvPMap("PvP_Dust", "Dust"), PvPMap("PvP_Port", "Port") };
+		list.availableMapsBomb = new[] { PvPMap(PvPDust, "Dust"), PvPMap(PvPPort, "Port") };
+		list.availableMapsDM = new[] { PvPMap(PvPPort, "Port"), PvPMap(PvPDust, "Dust") };
+		list.availableMapsGF = new[] { PvPMap(PvPDust, "Dust"), PvPMap(PvPPort, "Port") };
 		list.availableMaps = list.availableMapsBomb;
 
 		GameObject row = Host.NewPrefab("RoomEntry");

@@ -65,7 +65,7 @@ public static class PhotonNetwork
 		targetPort = port;
 		state = ConnectionState.Connecting;
 		wait = ConnectFrames;
-		Pumped();
+		SchedulePump();
 		return true;
 	}
 
@@ -80,7 +80,7 @@ public static class PhotonNetwork
 		}
 		if (state == ConnectionState.Disconnected || state == ConnectionState.Disconnecting) return;
 		state = ConnectionState.Disconnecting;
-		Pumped();
+		SchedulePump();
 	}
 
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
@@ -115,7 +115,7 @@ public static class PhotonNetwork
 			else if (r != null && join && r.IsOpen && !r.IsFull) Enter(r, false);
 			else Host.Broadcast(join ? "OnPhotonJoinRoomFailed" : "OnPhotonCreateGameFailed");
 		});
-		Pumped();
+		SchedulePump();
 		return true;
 	}
 
@@ -132,7 +132,7 @@ public static class PhotonNetwork
 		if (currentRoom == null) { Debug.LogWarning("PhotonNetwork.LeaveRoom() called while not in a room."); return false; }
 		LeaveCurrentRoom();
 		if (offline) Host.Broadcast("OnLeftRoom");
-		else { pending.Add(() => Host.Broadcast("OnLeftRoom")); Pumped(); }
+		else { pending.Add(() => Host.Broadcast("OnLeftRoom")); SchedulePump(); }
 		return true;
 	}
 
@@ -167,7 +167,7 @@ public static class PhotonNetwork
 		GameObject go;
 		spawning = true;
 		spawnData = data;
-		try { go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation); }
+		try { go = UnityEngine.Object.Instantiate(prefab, position, rotation); }
 		finally { spawning = false; spawnData = null; }
 		foreach (var view in go.GetComponentsInChildren<PhotonView>(true))
 			view.SetInstantiated(player.ID, player.ID * 1000 + ++lastViewId, data);
@@ -184,7 +184,7 @@ public static class PhotonNetwork
 	internal static void Queue(Action a)
 	{
 		pending.Add(a);
-		Pumped();
+		SchedulePump();
 	}
 
 	internal static void ResetClient()
@@ -195,7 +195,7 @@ public static class PhotonNetwork
 		player.CustomProperties.Clear();
 	}
 
-	static void Pumped()
+	static void SchedulePump()
 	{
 		Host.BeforeFrame -= Pump;
 		Host.BeforeFrame += Pump;
